@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DebugButtonsScript : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

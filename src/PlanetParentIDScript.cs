@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlanetParentIDScript : MonoBehaviour
+{
+    public int ThisPlanetID = -1;
+}
