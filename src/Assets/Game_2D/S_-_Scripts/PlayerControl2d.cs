@@ -125,7 +125,7 @@ public class PlayerControl2d : MonoBehaviour
     void DealPotionSideEffects()
     {
         PotionCooldownBar.GetComponent<HealthbarScript>().Health = 100f;
-        PoisonBuildupBar.GetComponent<HealthbarScript>().Damage(-45f);
+        PoisonBuildupBar.GetComponent<HealthbarScript>().Damage(-45f, 0);
     }
 
     void ConsumableItemsUpdate()

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SimpleReference : MonoBehaviour
+{
+    public GameObject TheReferenceGameobject;
+}
