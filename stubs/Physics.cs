@@ -329,7 +329,14 @@ namespace UnityEngine
         {
             s.body.transform.position += (Vector3)by;
             float into = Vector2.Dot(s.body.velocity, n);
-            if (into < 0) s.body.velocity -= n * into;
+            if (into < 0)
+            {
+                // The push stops the motion into the surface; friction (Unity's default 0.4) takes from the sliding.
+                var v = s.body.velocity - n * into;
+                var slide = v - n * Vector2.Dot(v, n);
+                float speed = slide.magnitude;
+                s.body.velocity = speed > 0 ? v - slide / speed * Mathf.Min(speed, -into * 0.4f) : v;
+            }
             var moved = Make(s.c);
             s.center = moved.center; s.min = moved.min; s.max = moved.max;
         }
