@@ -151,6 +151,7 @@ public class PlayerNetworkScript_SINGLE_ : MonoBehaviour
         if(synctimer <= 0)
         {
             synctimer = 1f;
+            DoSyncOwnedStars();
         }
         if (!IsEnableOthersUI)
         {
