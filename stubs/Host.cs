@@ -158,6 +158,7 @@ namespace UnityEngine.StandIn
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly Dictionary<string, List<GameObject>> byTag = new Dictionary<string, List<GameObject>>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static readonly List<Component> components = new List<Component>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static string sceneToLoad;
@@ -166,7 +167,7 @@ namespace UnityEngine.StandIn
         internal static IEnumerable<GameObject> Tagged(string tag) =>
             byTag.TryGetValue(tag, out var list) ? list.Where(g => !g.isAsset && !g.destroyed) : Enumerable.Empty<GameObject>();
         internal static IEnumerable<T> Live<T>() where T : Component =>
-            Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed);
+            components.OfType<T>().Where(c => !c.destroyed && !c.gameObject.isAsset && c.gameObject.activeInHierarchy);
 
         internal static void Add(GameObject g)
         {
@@ -186,6 +187,7 @@ namespace UnityEngine.StandIn
 
         internal static void Added(Component c, bool wake = true)
         {
+            components.Add(c);
             if (c is MonoBehaviour mb)
             {
                 behaviours.Add(mb);
@@ -222,6 +224,7 @@ namespace UnityEngine.StandIn
             foreach (var g in objects.ToList())
                 if (everything || !g.transform.root.gameObject.keep) Remove(g);
             objects.RemoveAll(g => g.destroyed);
+            components.RemoveAll(c => c.destroyed);
             toDestroy.Clear();
             sceneToLoad = null;
             Physics2D.Clear();
@@ -292,6 +295,7 @@ namespace UnityEngine.StandIn
             toDestroy.Clear();
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
+            components.RemoveAll(c => c.destroyed);
             if (sceneToLoad != null) Host.LoadScene(sceneToLoad);
         }
 

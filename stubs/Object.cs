@@ -211,6 +211,16 @@ namespace UnityEngine
 
         internal Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
+        /// World position, rotation and (lossy) scale in one walk up the hierarchy.
+        internal void Pose(out Vector3 p, out Quaternion r, out Vector3 s)
+        {
+            if (parentT == null) { p = lp; r = lr; s = ls; return; }
+            parentT.Pose(out var pp, out var pr, out var ps);
+            p = pp + pr * Vector3.Scale(ps, lp);
+            r = pr * lr;
+            s = Vector3.Scale(ps, ls);
+        }
+
         internal Vector3 TransformPoint(Vector3 p)
         {
             var q = lp + lr * Vector3.Scale(ls, p);

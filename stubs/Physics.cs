@@ -70,11 +70,12 @@ namespace UnityEngine
                 float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
                 if (disc < 0) return -1;
                 float near = -b - Mathf.Sqrt(disc);
-                return near >= 0 ? near : (q <= 0 ? 0 : -1);
+                return q > 0 && near >= 0 ? near : -1;
             }
             if (c is BoxCollider box)
             {
-                // Slab test in the box's own space, distances measured back in world space.
+                // Slab test in the box's own space, distances measured back in world space. As in Unity, a ray
+                // that starts inside a collider does not hit it.
                 Vector3 o = t.InverseTransformPoint(ray.origin), e = t.InverseTransformPoint(ray.origin + ray.direction) - o;
                 Vector3 min = box.center - box.size * 0.5f, max = box.center + box.size * 0.5f;
                 float enter = 0, exit = float.MaxValue;
@@ -87,7 +88,7 @@ namespace UnityEngine
                     enter = Mathf.Max(enter, Mathf.Min(a, b));
                     exit = Mathf.Min(exit, Mathf.Max(a, b));
                 }
-                return enter <= exit ? enter : -1;
+                return enter > 0 && enter <= exit ? enter : -1;
             }
             return -1;
         }
@@ -147,7 +148,7 @@ namespace UnityEngine
             public Collider2D c;
             public Rigidbody2D body;
             public Vector2 center, ax, ay;
-            public float hx, hy, radius;
+            public float hx, hy, radius, z;
             public bool circle;
             public Vector2 min, max;
         }
@@ -155,6 +156,7 @@ namespace UnityEngine
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
         static Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
         static GameObject hovered;
+        static List<Shape> shapes = new List<Shape>();
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
         {
@@ -166,6 +168,7 @@ namespace UnityEngine
         {
             ignored.Clear();
             touching.Clear();
+            shapes.Clear();
             hovered = null;
         }
 
@@ -181,9 +184,8 @@ namespace UnityEngine
 
         static Shape Make(Collider2D c)
         {
-            var t = c.transform;
-            var ls = t.lossyScale;
-            var s = new Shape { c = c, center = t.TransformPoint(c.offset), ax = ((Vector2)(t.rotation * Vector3.right)).normalized };
+            c.transform.Pose(out var p, out var r, out var ls);
+            var s = new Shape { c = c, center = p + r * Vector3.Scale(ls, c.offset), z = p.z, ax = ((Vector2)(r * Vector3.right)).normalized };
             s.ay = new Vector2(-s.ax.y, s.ax.x);
             if (c is CircleCollider2D circle)
             {
@@ -269,7 +271,7 @@ namespace UnityEngine
                 rb.transform.position += (Vector3)(rb.velocity * dt);
             }
 
-            var shapes = World.Live<Collider2D>().Select(Make).ToList();
+            shapes = World.Live<Collider2D>().Select(Make).ToList();
             foreach (var s in shapes) s.body = BodyOf(s.c.transform);
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
             var events = new List<(Shape a, Shape b, bool trigger, Vector2 normal)>();
@@ -280,8 +282,9 @@ namespace UnityEngine
                 for (int j = 0; j < shapes.Count; j++)
                 {
                     var b = shapes[j];
-                    if (j == i || (b.body != null && j < i) || b.body == a.body || ignored.Contains((a.c, b.c))) continue;
+                    if (j == i || (b.body != null && j < i)) continue;
                     if (a.max.x < b.min.x || b.max.x < a.min.x || a.max.y < b.min.y || b.max.y < a.min.y) continue;
+                    if (b.body == a.body || ignored.Contains((a.c, b.c))) continue;
                     if (!Overlap(a, b, out var n, out var depth)) continue;
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!trigger) Separate(a, b, n, depth);
@@ -348,7 +351,8 @@ namespace UnityEngine
             Messages.Send(to.gameObject, message, arg);
         }
 
-        /// OnMouseEnter / OnMouseExit for the collider under the mouse's world point (nearest the camera, then smallest).
+        /// OnMouseEnter / OnMouseExit for the collider under the mouse's world point (nearest the camera, then smallest),
+        /// among the shapes of this frame's physics step.
         internal static void MouseOver()
         {
             var cam = Camera.main;
@@ -356,15 +360,12 @@ namespace UnityEngine
             if (cam != null)
             {
                 Vector2 p = cam.ScreenToWorldPoint(Input.mousePosition);
-                float bestZ = float.MaxValue, bestArea = float.MaxValue;
-                foreach (var c in World.Live<Collider2D>())
+                float camZ = cam.transform.position.z, bestZ = float.MaxValue, bestArea = float.MaxValue;
+                foreach (var s in shapes)
                 {
-                    float z = c.transform.position.z;
-                    if (z <= cam.transform.position.z) continue;
-                    var s = Make(c);
-                    if (!Inside(s, p)) continue;
+                    if (s.z <= camZ || s.c.destroyed || !Inside(s, p)) continue;
                     float area = s.circle ? s.radius * s.radius * Mathf.PI : s.hx * s.hy * 4;
-                    if (z < bestZ || (z == bestZ && area < bestArea)) { top = c.gameObject; bestZ = z; bestArea = area; }
+                    if (s.z < bestZ || (s.z == bestZ && area < bestArea)) { top = s.c.gameObject; bestZ = s.z; bestArea = area; }
                 }
             }
             if (top == hovered) return;
