@@ -7,7 +7,7 @@ public static partial class Scenes
     /// big snake removes, "Enemy2dBat" for the bats their own falling bombs pass through, "Enemy2d" for plants.
     static void BuildCombat()
     {
-        var explosion = Animated("Explosion", null, default, "DestroyAfterAnimation", true);
+        var explosion = Animated("Explosion");   // its frames loop until DespawnTimer removes it
         Add<DespawnTimer>(explosion, "TheDespawnTimer", 2f);
         Set(Msm, "ExplosionObject", Prefab(explosion));
 
