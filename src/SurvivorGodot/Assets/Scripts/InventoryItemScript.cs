@@ -69,7 +69,7 @@ public class InventoryItemScript : MonoBehaviour
 
     public void RandomiseItemType()
     {
-        ItemType = Random.Range(1, 8);
+        ItemType = Random.Range(1, 9);
         switch (ItemType)
         {
             case 1:
