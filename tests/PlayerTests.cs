@@ -129,6 +129,74 @@ public class PlayerTests
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void Health_ArmourReducesHitsAndWears()
+    {
+        Landed();
+        var legs = Pickup();
+        Equip(legs, "BoxLegs");
+        Assert.True(Pc.PlayerLegsDisplaySprite.activeSelf);
+        float def = Pc.TotalDefencePoints, defPoison = Pc.TotalDefencePoison;
+        Assert.True(def > 0);
+        var health = Bar(Pc.Healthbar);
+        Hit(40, 0, 0, 0, 0);
+        Assert.Equal(100 - 40 * (1000 - def) / 1000, health.Health, 3);
+        Assert.Equal(98f, Bar(legs.DurabilityHealthbar).Health);   // a twentieth of the hit
+        Host.Frames(2);
+        Assert.Equal(def * 0.98f, Pc.TotalDefencePoints, 1);   // worn armour defends less
+        Hit(0, 20, 0, 0, 0);
+        Assert.Equal(20 * (1000 - defPoison) / 1000, Bar(Pc.PoisonBuildupBar).Health, 3);
+    }
+
+    [Fact]
+    public void Buildups_CompleteLightningStrikesUnlessInTheAir_CompletePoisonHurtsEachSecond()
+    {
+        Landed();
+        var health = Bar(Pc.Healthbar);
+        Hit(0, 0, 0, 0, 200);
+        Host.Frame();
+        Assert.Equal(50f, health.Health);   // half the max health
+        Assert.Equal(100 / 3f, Bar(Pc.FireBuildupBar).Health, 0);   // and a third in fire
+        Assert.True(Pc.LightningObject.activeSelf);
+        Game.Key(KeyCode.Space, 5);
+        Hit(0, 0, 0, 0, 200);
+        Host.Frame();
+        Assert.Equal(50f, health.Health);
+        Assert.InRange(Bar(Pc.FireBuildupBar).Health, 60, 200 / 3f);   // only the fire
+
+        Host.Frames(120);   // landed
+        Hit(0, 200, 0, 0, 0);
+        Host.Frames(2);
+        Assert.True(Pc.PoisonObject.activeSelf);
+        Host.Frames(120);
+        Assert.Equal("40 / 100", Game.Text("HealthText"));   // 5 a second
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Death_ResetsThePlayerAndDropsTheLostHalf_WhichTouchingGivesBack()
+    {
+        Landed();
+        Pc.AddXPAndGold(300, 40);   // as a kill pays
+        Game.Key(KeyCode.F);   // a health potion
+        Game.Axis("Horizontal", 1, 30);
+        var at = Game.Player.transform.position;
+        Hit(1000, 0, 0, 0, 0);
+        Host.Frames(2);
+        Assert.Equal(("100 / 100", "X 20", "Gold: 20"), (Game.Text("HealthText"), Game.Text("HealthPotionSlotQuantity"), Game.Text("GoldText")));
+        Assert.Equal("Level 0 | XP Until Next Level Up: 850", Game.Text("PlayerLevelText"));
+        Assert.True((Game.Player.transform.position - Pc.StartPosition.transform.position).magnitude < 5);
+        var drop = Game.One<SimpleCollectableScript>();
+        Assert.Equal((150f, 20), (drop.XPAmount, drop.GoldAmount));
+        Assert.True((drop.transform.position - at).magnitude < 1);
+
+        Host.Frames(30);
+        Game.Axis("Horizontal", 1, 40);
+        Assert.Equal(("Gold: 40", 300f), (Game.Text("GoldText"), Pc.PlayerXP));
+        Assert.Empty(Host.All<SimpleCollectableScript>());
+        Assert.Empty(Host.Errors);
+    }
+
     // ---- helpers for this area ----
 
     static PlayerControl2d Pc => Game.Player.GetComponent<PlayerControl2d>();
@@ -144,6 +212,22 @@ public class PlayerTests
     /// A hit as an enemy, an explosion or a geyser deals it: physical damage and buildups, reduced by the armour.
     static void Hit(float damage, float poison, float ice, float fire, float lightning) =>
         Bar(Pc.Healthbar).Damage(damage, poison, ice, fire, lightning);
+
+    /// Walks right to the loot crate on the surface, which puts its item (legs on this planet) in the inventory.
+    static InventoryItemScript Pickup()
+    {
+        Game.Axis("Horizontal", 1, 80);
+        return Host.All<InventorySlotScript>().Single(s => s.InventorySlotType == 0 && s.Item != null).Item.GetComponent<InventoryItemScript>();
+    }
+
+    /// Opens the inventory, clicks the item, clicks the slot, closes the inventory.
+    static void Equip(Component item, string slot)
+    {
+        Game.Key(KeyCode.I);
+        Host.Click(item.gameObject);
+        Host.Click(slot);
+        Game.Key(KeyCode.I);
+    }
 
     /// The highest the player gets from the planet's centre over the next frames.
     static float Peak(int frames)
