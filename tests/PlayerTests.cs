@@ -1,28 +1,23 @@
-// Jobs 18-22: the 2D player on the first planet of "SingleplayerScene". Galaxy 48's first planet is square 7
-// (thin air: oxygen drains at 2/s, world ice buildup); landing puts the player at the top, inside the ship's
-// region, with the loot crate (legs) to the right at x ~390 and no enemy near.
+// Jobs 18-22: the 2D player. Galaxy 48's first planet is square 7 (thin air: oxygen drains 2 a second; world ice
+// buildup): the player lands at its top inside the parked ship's region, the loot crate (legs) lies at x ~390.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
-using Xunit.Abstractions;
 
 public class PlayerTests
 {
-    readonly ITestOutputHelper o;
-    public PlayerTests(ITestOutputHelper o) { this.o = o; }
-
     [Fact]
-    public void Movement_WalksFacesJumpsAndTheCameraAndBackdropsFollow()
+    public void Movement_WalksFacesRestsOnTheFloor_WindPushes_CameraAndBackdropsFollow()
     {
-        Game.Singleplayer("1234");   // a windy planet: the wind blows to the left
+        Game.Singleplayer("1234");   // a planet whose wind blows left
         Game.Land();
         var p = Game.Player.transform;
-        var cam = Host.Find("2dCamera");
-        Assert.InRange(R, 1505, 1512);   // gravity holds the player on the floor
+        var cam = Host.Find("2dCamera").transform;
+        Assert.InRange(R, 1505, 1512);
         float x = p.position.x;
         Host.Frames(60);
-        Assert.InRange(p.position.x, x - 60, x - 40);   // the wind pushes 50 a second
+        Assert.InRange(p.position.x, x - 60, x - 40);   // 50 a second
 
         x = p.position.x;
         Game.Axis("Horizontal", 1, 30);
@@ -34,18 +29,17 @@ public class PlayerTests
 
         Game.Axis("Mouse ScrollWheel", 1, 1);
         Host.Frames(60);
-        Assert.Equal(160f, cam.GetComponent<Camera>().orthographicSize);   // 180 on foot, a notch zooms in
-        o.WriteLine($"{cam.transform.position} {p.position}");
-        Assert.True((cam.transform.position - p.position - new Vector3(0, 0, -40)).magnitude < 10);   // lags the drift
-        Assert.Equal(p.rotation.eulerAngles.z, cam.transform.rotation.eulerAngles.z, 3);
+        Assert.Equal(160f, cam.GetComponent<Camera>().orthographicSize);   // 180 on foot, less a notch
+        Assert.True((cam.position - p.position - new Vector3(0, 0, -40)).magnitude < 10);   // lags the drift
+        Assert.Equal(p.rotation.eulerAngles.z, cam.rotation.eulerAngles.z, 3);
         Assert.Equal(p.rotation.eulerAngles.z / 2, Host.Find("Parallax1").transform.rotation.eulerAngles.z, 2);
-        var star = Host.Find("Star2d").transform;
-        Assert.Equal((cam.transform.position.x, cam.transform.position.y), (star.position.x, star.position.y));
+        var star = Host.Find("Star2d").transform.position;
+        Assert.Equal((cam.position.x, cam.position.y), (star.x, star.y));
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void Jump_OnceUntilLanding_AndACompleteIceBuildupSlows()
+    public void Jump_OnceUntilLanding_CompleteIceSlowsWalkAndJump()
     {
         Landed();
         float rest = R;
@@ -56,7 +50,7 @@ public class PlayerTests
         Game.Key(KeyCode.Space);   // landed: jumps again
         Assert.Equal(peak, Peak(110), 0);
 
-        Hit(0, 0, 200, 0, 0);   // an ice hit completes the ice buildup
+        Hit(0, 0, 200, 0, 0);
         Host.Frame();
         Assert.True(Pc.IceObject.activeSelf);
         float x = Game.Player.transform.position.x;
@@ -71,14 +65,13 @@ public class PlayerTests
     public void Ship_EBoardsInItsRegion_FlyingOutPast4000ShowsTheGalaxy()
     {
         Landed();
-        var msm = Game.One<MainSceneManager>();
         Assert.True(Host.Find("PressEText").activeSelf);
         Assert.False(Host.Find("PlayerShip").activeSelf);
         Game.Key(KeyCode.E, 2);
-        Assert.True(msm.PlayerInsideShip);
+        Assert.True(Game.One<MainSceneManager>().PlayerInsideShip);
         Assert.True(Host.Find("PlayerShip").activeSelf);
         Assert.InRange(R, 3050, 3150);
-        Assert.Equal(5000f, Host.Find("2dCamera").GetComponent<Camera>().orthographicSize);   // zoomed out in the ship
+        Assert.Equal(5000f, Host.Find("2dCamera").GetComponent<Camera>().orthographicSize);
         Game.Axis("Vertical", 1, 25);
         Assert.False(Game.One<GlobalManager>().isplanetscene);
         Assert.True(Host.Find("GalaxySceneStuff").activeSelf);
@@ -87,7 +80,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Ship_EOutsideItsRegionDoesNotBoard_EInFlightLeavesTheShipWhereItIs()
+    public void Ship_OutsideItsRegionNoBoardingAndOxygenDrains_BackInItRefills_EInFlightLeaves()
     {
         Landed();
         var msm = Game.One<MainSceneManager>();
@@ -95,37 +88,48 @@ public class PlayerTests
         Assert.False(Host.Find("PressEText").activeSelf);
         Game.Key(KeyCode.E, 2);
         Assert.False(msm.PlayerInsideShip);
+        Assert.True(Bar(Pc.OxygenBar).Health < 100);
 
         Game.Axis("Horizontal", -1, 80);
+        Assert.Equal(100f, Bar(Pc.OxygenBar).Health);
         Game.Key(KeyCode.E, 2);
         Assert.True(msm.PlayerInsideShip);
-        Game.Axis("Horizontal", 1, 30);   // flies 100 a frame, out of the parked ship's region
+        Game.Axis("Horizontal", 1, 30);   // 100 a frame, away from the parked ship
         var at = Game.Player.transform.position;
         Game.Key(KeyCode.E, 2);
         Assert.False(msm.PlayerInsideShip);
-        Assert.True((Host.Find("Spaceship").transform.position - at).magnitude < 150);
+        Assert.True((Host.Find("Spaceship").transform.position - at).magnitude < 150);   // parked here
         float r = R;
         Host.Frames(120);
-        Assert.True(R < r - 100);   // and falls toward the planet
+        Assert.True(R < r - 100);   // the player falls
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void Status_OutsideTheShipOxygenDrainsAndTheWorldBuildsUpIce_TheRegionRefills()
+    public void Status_OutsideTheShipOxygenDrainsAndIceBuildsUp_ABoughtTankKeepsTheBarFull()
     {
         Landed();
         var oxygen = Bar(Pc.OxygenBar);
-        Game.Axis("Horizontal", 1, 80);   // out of the ship's region
+        var legs = Pickup();   // out of the ship's region
         Host.Frames(60);
-        Assert.InRange(oxygen.Health, 90, 98);   // 2 a second
+        Assert.InRange(oxygen.Health, 90, 98);
         Assert.StartsWith("Oxygen Mins: 0 Seconds: 4", Game.Text("OxygenBarText"));
         Assert.Equal("No Oxygen Tank", Game.Text("OxygenText"));
-        Assert.InRange(Bar(Pc.IceBuildupBar).Health, 10, 30);   // world ice 7 a second, less 4 a second of decay
+        Assert.InRange(Bar(Pc.IceBuildupBar).Health, 10, 30);   // 7 a second, less 4 of decay
         Assert.Equal(0f, Bar(Pc.PoisonBuildupBar).Health);
-        Assert.Equal("100 / 100", Game.Text("HealthText"));
-        Game.Axis("Horizontal", -1, 80);
-        Host.Frames(2);
+
+        Game.Key(KeyCode.I);
+        Move(legs, "SellSlot");
+        Host.Frame();
+        var tank = Host.All<InventoryItemScript>().Where(i => i.ItemType == 8 && i.CurrentSlot.name.StartsWith("ShopSlot")).OrderBy(i => i.GoldValue).First();
+        Move(tank, "BoxOxygen");
+        Game.Key(KeyCode.I);
+        float full = tank.Oxygen;
+        Host.Frames(60);
         Assert.Equal(100f, oxygen.Health);
+        Assert.InRange(tank.Oxygen, full - 3, full - 1);   // 2 a second from the tank
+        Assert.True(Pc.PlayerOxygenDisplaySprite.activeSelf);
+        Assert.EndsWith(tank.Oxygen + " / " + tank.StartOxygen, Game.Text("OxygenText"));
         Assert.Empty(Host.Errors);
     }
 
@@ -134,18 +138,20 @@ public class PlayerTests
     {
         Landed();
         var legs = Pickup();
-        Equip(legs, "BoxLegs");
+        Game.Key(KeyCode.I);
+        Move(legs, "BoxLegs");
+        Game.Key(KeyCode.I);
         Assert.True(Pc.PlayerLegsDisplaySprite.activeSelf);
         float def = Pc.TotalDefencePoints, defPoison = Pc.TotalDefencePoison;
         Assert.True(def > 0);
-        var health = Bar(Pc.Healthbar);
         Hit(40, 0, 0, 0, 0);
-        Assert.Equal(100 - 40 * (1000 - def) / 1000, health.Health, 3);
+        Assert.Equal(100 - 40 * (1000 - def) / 1000, Bar(Pc.Healthbar).Health, 3);
         Assert.Equal(98f, Bar(legs.DurabilityHealthbar).Health);   // a twentieth of the hit
         Host.Frames(2);
-        Assert.Equal(def * 0.98f, Pc.TotalDefencePoints, 1);   // worn armour defends less
+        Assert.Equal(def * 0.98f, Pc.TotalDefencePoints, 1);
         Hit(0, 20, 0, 0, 0);
         Assert.Equal(20 * (1000 - defPoison) / 1000, Bar(Pc.PoisonBuildupBar).Health, 3);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -155,8 +161,8 @@ public class PlayerTests
         var health = Bar(Pc.Healthbar);
         Hit(0, 0, 0, 0, 200);
         Host.Frame();
-        Assert.Equal(50f, health.Health);   // half the max health
-        Assert.Equal(100 / 3f, Bar(Pc.FireBuildupBar).Health, 0);   // and a third in fire
+        Assert.Equal(50f, health.Health);
+        Assert.Equal(100 / 3f, Bar(Pc.FireBuildupBar).Health, 0);
         Assert.True(Pc.LightningObject.activeSelf);
         Game.Key(KeyCode.Space, 5);
         Hit(0, 0, 0, 0, 200);
@@ -164,12 +170,12 @@ public class PlayerTests
         Assert.Equal(50f, health.Health);
         Assert.InRange(Bar(Pc.FireBuildupBar).Health, 60, 200 / 3f);   // only the fire
 
-        Host.Frames(120);   // landed
+        Host.Frames(120);
         Hit(0, 200, 0, 0, 0);
         Host.Frames(2);
         Assert.True(Pc.PoisonObject.activeSelf);
         Host.Frames(120);
-        Assert.Equal("40 / 100", Game.Text("HealthText"));   // 5 a second
+        Assert.Equal("40 / 100", Game.Text("HealthText"));
         Assert.Empty(Host.Errors);
     }
 
@@ -178,7 +184,7 @@ public class PlayerTests
     {
         Landed();
         Pc.AddXPAndGold(300, 40);   // as a kill pays
-        Game.Key(KeyCode.F);   // a health potion
+        Game.Key(KeyCode.F);
         Game.Axis("Horizontal", 1, 30);
         var at = Game.Player.transform.position;
         Hit(1000, 0, 0, 0, 0);
@@ -197,6 +203,69 @@ public class PlayerTests
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void Consumables_QSelects_FUsesAPotionWithItsSideEffect_NotAgainDuringTheCooldown()
+    {
+        Landed();
+        var lit = new[] { "HealthPotionSlot", "StatusCureSlot" }.Select(n => Host.Find(n).GetComponent<ConsumableSlotReferences>().ConsumableHighlightedVisual);
+        Assert.Equal(("X 20", "X 10"), (Game.Text("HealthPotionSlotQuantity"), Game.Text("StatusCureSlotQuantity")));
+        Assert.Equal(new[] { true, false }, lit.Select(h => h.activeSelf));
+        Game.Key(KeyCode.Q, 2);
+        Assert.Equal(new[] { false, true }, lit.Select(h => h.activeSelf));
+        Game.Key(KeyCode.Q, 2);
+        Assert.Equal(new[] { true, false }, lit.Select(h => h.activeSelf));
+
+        Game.Key(KeyCode.F, 2);
+        Assert.Equal("X 19", Game.Text("HealthPotionSlotQuantity"));
+        Assert.Equal(45, Bar(Pc.PoisonBuildupBar).Health, 0);   // the side effect
+        Assert.Equal(Vector3.one, Host.Find("PotionCooldownBar").transform.localScale);
+        Game.Key(KeyCode.F, 2);
+        Assert.Equal("X 19", Game.Text("HealthPotionSlotQuantity"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Consumables_HealthPotionHealsHalfTheMax_StatusCureClearsTheBuildups()
+    {
+        Landed();
+        Hit(70, 40, 40, 40, 40);
+        Game.Key(KeyCode.F, 2);
+        Assert.Equal("80 / 100", Game.Text("HealthText"));
+        Host.Frames(300);   // the cooldown empties at 20 a second
+        Game.Key(KeyCode.Q);
+        Game.Key(KeyCode.F, 2);
+        Assert.Equal("X 9", Game.Text("StatusCureSlotQuantity"));
+        Assert.All(new[] { Pc.PoisonBuildupBar, Pc.IceBuildupBar, Pc.FireBuildupBar, Pc.LightningBuildupBar }, b => Assert.Equal(0f, Bar(b).Health));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Gold_SellingTheLootShowsItsValue_LevelShown()
+    {
+        Landed();
+        var legs = Pickup();
+        Game.Key(KeyCode.I);
+        Move(legs, "SellSlot");
+        Host.Frames(2);
+        Assert.True(legs.GoldValue > 0);
+        Assert.Equal("Gold: " + legs.GoldValue, Game.Text("GoldText"));
+        Assert.Equal("Level 0 | XP Until Next Level Up: 1000", Game.Text("PlayerLevelText"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Level_IsXPOverAThousand_RaisesMaxHealthByTwentyEach()
+    {
+        Landed();
+        Pc.AddXPAndGold(2500, 30);   // as kills, producers and sales pay
+        Host.Frames(2);
+        Assert.Equal("Level 2 | XP Until Next Level Up: 500", Game.Text("PlayerLevelText"));
+        Assert.Equal(("100 / 140", "Gold: 30"), (Game.Text("HealthText"), Game.Text("GoldText")));
+        Assert.Equal(140f, Bar(Pc.PoisonBuildupBar).MaxHealth);
+        Assert.Equal(500f, Bar(Pc.XPHealthBar).Health);
+        Assert.Empty(Host.Errors);
+    }
+
     // ---- helpers for this area ----
 
     static PlayerControl2d Pc => Game.Player.GetComponent<PlayerControl2d>();
@@ -209,24 +278,22 @@ public class PlayerTests
         Game.Land();
     }
 
-    /// A hit as an enemy, an explosion or a geyser deals it: physical damage and buildups, reduced by the armour.
+    /// A hit as an enemy, an explosion or a geyser deals it: damage and buildups, reduced by the armour.
     static void Hit(float damage, float poison, float ice, float fire, float lightning) =>
         Bar(Pc.Healthbar).Damage(damage, poison, ice, fire, lightning);
 
-    /// Walks right to the loot crate on the surface, which puts its item (legs on this planet) in the inventory.
+    /// Walks right to the loot crate, which puts its item (legs here) in the inventory.
     static InventoryItemScript Pickup()
     {
         Game.Axis("Horizontal", 1, 80);
         return Host.All<InventorySlotScript>().Single(s => s.InventorySlotType == 0 && s.Item != null).Item.GetComponent<InventoryItemScript>();
     }
 
-    /// Opens the inventory, clicks the item, clicks the slot, closes the inventory.
-    static void Equip(Component item, string slot)
+    /// In the open inventory: clicks the item, then the slot.
+    static void Move(Component item, string slot)
     {
-        Game.Key(KeyCode.I);
         Host.Click(item.gameObject);
         Host.Click(slot);
-        Game.Key(KeyCode.I);
     }
 
     /// The highest the player gets from the planet's centre over the next frames.
