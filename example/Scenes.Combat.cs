@@ -14,13 +14,14 @@ public static partial class Scenes
         var slime = Prefab(Enemy("Slime1", null, 0, "EnemyTag", explosion));
         var snake = Snake("Snake1", 1, "Enemy2dSnake", explosion);
         var bat = Prefab(Enemy("Bat1", null, 2, "Enemy2dBat", explosion, "ProjectileTemplate", Projectile("BatBomb", 1, 0)));
-        var wheel = Prefab(Enemy("Wheel1", null, 3, "EnemyTag", explosion, "speed", 3000f));
+        var wheel = Enemy("Wheel1", null, 3, "EnemyTag", explosion, "speed", 3000f);
+        wheel.GetComponent<Rigidbody2D>().drag = 0.5f;   // rolls at up to 100 units/s: much faster and it would leave the planet
         var mage = Prefab(Enemy("SkeletonMage1", null, 4, "EnemyTag", explosion, "ProjectileTemplate", Projectile("MageProjectile", 0, 2)));
         var plant = Enemy("PlantEnemy1", null, 6, "Enemy2d", explosion);
         plant.GetComponent<Rigidbody2D>().mass = 100000;   // its gravity force is 1e7 per frame: it settles gently
 
         Set(Msm, "SlimeSpawner1", Spawner("SlimeSpawner1", slime, "EnemyTag"), "SnakeSpawner1", Spawner("SnakeSpawner1", snake, "Enemy2dSnake"),
-            "BatSpawner1", Spawner("BatSpawner1", bat, "Enemy2dBat"), "WheelSpawner1", Spawner("WheelSpawner1", wheel, "EnemyTag"),
+            "BatSpawner1", Spawner("BatSpawner1", bat, "Enemy2dBat"), "WheelSpawner1", Spawner("WheelSpawner1", Prefab(wheel), "EnemyTag"),
             "SkeletonMageSpawner1", Spawner("SkeletonMageSpawner1", mage, "EnemyTag"), "plantenemy1", Prefab(plant),
             "Boss1", Boss(explosion), "BossSnake1", Snake("BossSnake1", 8, "EnemyTag", explosion), "Geyser1", Geyser());
     }
