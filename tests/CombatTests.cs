@@ -47,11 +47,12 @@ public class CombatTests
         Game.Key(KeyCode.Alpha2);   // the gun slot without a gun: the fist
         MouseAt(plant.transform.position);
         Click();
-        Host.Frame();
-        Click();   // within the cooldown: no swing
-        Host.Frames(10);
+        Host.Frames(24);
+        Assert.False(Game.One<WeaponScript2d>().SwordHitbox.activeSelf);   // the swing is over, its cooldown is not
+        Click();
+        Host.Frames(2);
         Assert.Equal(start - 2, health.Health);
-        Host.Frames(30);
+        Host.Frames(10);
         Click();
         Host.Frames(2);
         Assert.Equal(start - 4, health.Health);
