@@ -274,12 +274,11 @@ namespace UnityEngine.StandIn
             Input.BeginFrame();
             Time.deltaTime = Host.FrameStep * Time.timeScale;
             Time.time += Time.deltaTime;
-            for (var pending = Starters(); pending.Count > 0; pending = Starters())
-                foreach (var b in pending)
-                    if (!b.started && Alive(b)) { b.started = true; Messages.Send(b, "Start"); }
+            StartPending();
             foreach (var b in behaviours.Where(b => b.started).ToList()) if (Alive(b)) Messages.Send(b, "Update");
             ResumeCoroutines(false);
             foreach (var b in behaviours.Where(b => b.started).ToList()) if (Alive(b)) Messages.Send(b, "LateUpdate");
+            StartPending();   // as in Unity, what Update instantiated starts before it meets the physics step
             Physics.Step(Time.deltaTime);
             Physics2D.Step(Time.deltaTime);
             Physics2D.MouseOver();
@@ -293,6 +292,13 @@ namespace UnityEngine.StandIn
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             if (sceneToLoad != null) Host.LoadScene(sceneToLoad);
+        }
+
+        static void StartPending()
+        {
+            for (var pending = Starters(); pending.Count > 0; pending = Starters())
+                foreach (var b in pending)
+                    if (!b.started && Alive(b)) { b.started = true; Messages.Send(b, "Start"); }
         }
 
         static List<MonoBehaviour> Starters() => behaviours.Where(b => !b.started && b.awoken && Alive(b)).ToList();
