@@ -107,7 +107,7 @@ public class CombatTests
     {
         Game.Singleplayer("3");   // slime, snake, bat, wheel and mage spawners; three count "EnemyTag"
         int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
-        Assert.True(WaitFor(() => Count("EnemyTag") == 6, 1500));
+        Assert.True(WaitFor(() => Count("EnemyTag") == 6, 1500));   // each spawns while it counts at most 5
         int bats = Count("Enemy2dBat");
         Host.Frames(400);
         Assert.Equal(6, Count("EnemyTag"));
@@ -133,7 +133,7 @@ public class CombatTests
             {
                 float d = (gone.Value - Game.Player.transform.position).magnitude;
                 if (d > 160) { far = true; Assert.Equal(before, hp.Health); }
-                if (d < 140) { near = true; Assert.Equal(before - 20, hp.Health); }
+                if (d < 140) { near = true; Assert.Equal(before - gone.Key.PhysicalDamage, hp.Health); }
             }
         }
         Assert.True(near && far);
