@@ -1,4 +1,4 @@
-// Job 26, the inventory, played on the example's "SingleplayerScene" (galaxy seed 123): I opens it, hover shows
+// Job 26, the inventory, played on the example's "SingleplayerScene" (galaxy seed 258): I opens it, hover shows
 // an item's stats, clicks move items between slots, the loot crate, dropped crates, the shop and the sell slot.
 using System;
 using System.Linq;
@@ -11,7 +11,7 @@ public class InventoryTests
     [Fact]
     public void IOpensTheInventoryWhereHoverShowsAnItemsStatsAndRefreshRerollsTheShop()
     {
-        Game.Singleplayer("123");
+        Game.Singleplayer("258");
         Game.Key(KeyCode.I);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(new Vector3(1337, 540), Host.Find("InventoryStuff").transform.position);
@@ -120,7 +120,7 @@ public class InventoryTests
     /// Lands and walks right into the loot crate: its item (a sword with this seed) lands in a misc slot.
     static InventoryItemScript LootItem()
     {
-        Game.Singleplayer("123");
+        Game.Singleplayer("258");
         Game.Land();
         var crate = Host.Find("LootCrate");
         Assert.StartsWith("Item Type: Sword", crate.GetComponent<PhysicalItemScript>().ItemTypeText.GetComponent<UnityEngine.UI.Text>().text);
