@@ -277,12 +277,12 @@ namespace UnityEngine.StandIn
             for (var pending = Starters(); pending.Count > 0; pending = Starters())
                 foreach (var b in pending)
                     if (!b.started && Alive(b)) { b.started = true; Messages.Send(b, "Start"); }
+            Physics2D.MouseOver();   // as Unity's input events (OnMouseXXX): before Update, for this frame's mouse
             foreach (var b in behaviours.Where(b => b.started).ToList()) if (Alive(b)) Messages.Send(b, "Update");
             ResumeCoroutines(false);
             foreach (var b in behaviours.Where(b => b.started).ToList()) if (Alive(b)) Messages.Send(b, "LateUpdate");
             Physics.Step(Time.deltaTime);
             Physics2D.Step(Time.deltaTime);
-            Physics2D.MouseOver();
             ResumeCoroutines(true);
             foreach (var obj in toDestroy.ToList())
             {
