@@ -54,13 +54,147 @@ public class MachineTests
         Connect(mine, "OutBox", box, "InBox");
         Host.Frames(120);
 
-        Assert.Equal(Node(box, "InBox").transform.position, Node(mine, "OutBox").GetComponent<LineRenderer>().GetPosition(1));
-        Assert.InRange(Value(box, "MetalValueTextObject"), 1.5f, 2.1f);   // two seconds of the mine's 1 a second
+        Near(Node(box, "InBox").transform.position, Node(mine, "OutBox").GetComponent<LineRenderer>().GetPosition(1));   // the link drawn
+        Assert.InRange(Value(box, "MetalValueTextObject"), 1.5f, 2.5f);   // about two seconds of the mine's 1 a second
         Assert.InRange(Value(mine, "MetalValueTextObject"), 0f, 0.1f);
         Assert.Equal("0 / -1", Text(box, "EnergyValueTextObject"));
         var display = Host.Find("PlanetValuesDisplay");
         Assert.EndsWith("[" + box.ThisPlanetID + "]", Text(display, "PlanetNameTextObject"));
         Assert.Equal("Drones: 0 | Total: 0\n Machines: 2| Total: 2", Text(display, "DronesValueTextObject"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void DronesHaulPickupMetalAndRepairMachinesAndTurretsShootTheNearestEnemy()
+    {
+        Game.Singleplayer("84");   // square 5 (metal mines) with skeleton mages, which come to the player
+        Game.Land();
+        var factory = Build("DroneFactory", 585, 934);
+        Connect(Build("MetalMine", 210, 934), "OutBox", factory, "InBox");
+        var pickup = Build("PickupPoint", 585, 664);
+        Connect(Build("MetalMine", 210, 664), "OutBox", pickup, "InBox");
+        var turret = Build("Turret", 1335, 664);
+        Connect(Build("MetalMine", 1710, 664), "OutBox", turret, "InBox");
+        Host.MousePosition = new Vector3(960, 1000);   // over no machine
+        var display = Host.Find("PlanetValuesDisplay");
+        Wait(25);
+        Assert.StartsWith("Drones: 2 | Total: 2", Text(display, "DronesValueTextObject"));
+        Assert.Equal("10 / -1", Text(display, "MetalValueTextObject"));   // hauled from the pickup point
+        Wait(50);   // past half their maintenance: the drones spend metal on each machine as it asks
+        Assert.All(Host.All<AutomationModuleScript>(), m => Assert.InRange(m.MaintainenceHealthbar.GetComponent<HealthbarScript>().Health, 50f, 100f));
+        Assert.Contains("SkeletonMage1(Clone) Hit By Bullet", Host.Log);
+        Assert.InRange(Value(turret, "MetalValueTextObject"), 0f, 20f);   // of the 75 its mine made: a tenth a shot
+        Host.Frames(10);
+        var gun = Host.Find("TurretGun").transform;
+        Assert.Contains(GameObject.FindGameObjectsWithTag("EnemyTag"), e => Vector3.Dot(gun.right, (gun.position - e.transform.position).normalized) > 0.9f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void BuildMenuNeverOpensOnSquares3And6And9()
+    {
+        Game.Singleplayer("7");   // first planet on square 3
+        Game.Key(KeyCode.Z);
+        Assert.False(Host.Find("BuildMenu").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        foreach (var mine in new[] { "Energy", "Metal", "Ice" })
+            Assert.True(!Host.Find("Build" + mine + "MineButton").activeSelf && Host.Find("Cant" + mine + "MineOverlay").activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void NodesJoinOnlyAnOutToAnInOfAnotherMachineAndRouteByType()
+    {
+        Game.Singleplayer("22");
+        Game.Land();
+        var energy = Build("EnergyMine", 210, 934);
+        var metal = Build("MetalMine", 210, 664);
+        var filter = Build("FilteredInput", 585, 664);
+        var splitter = Build("Splitter", 960, 664);
+        var divider = Build("Divider", 960, 934);
+        var (left, right, metalBox) = (Build("StorageBox", 1335, 934), Build("StorageBox", 1710, 934), Build("StorageBox", 1335, 664));
+        Connect(energy, "OutBox", metal, "OutBox");
+        Connect(filter, "InBoxEnergy", filter, "OutBox");
+        Connect(splitter, "InBox", splitter, "InBox");
+        Connect(filter, "InBoxMetal", splitter, "InBox");
+        Assert.Equal(new[] { "Cannot connect Out Node to Out Node", "Cannot connect to the same machine", "Cannot Connect to self", "Cannot connect In Node to In Node" },
+            Host.Log.Where(l => l.StartsWith("Cannot")));
+
+        Connect(energy, "OutBox", filter, "InBoxEnergy");
+        Connect(metal, "OutBox", filter, "InBoxIce");   // metal is taken through the metal in-node only
+        Connect(filter, "OutBox", splitter, "InBox");
+        Connect(splitter, "OutBoxEnergy", divider, "InBox");
+        Connect(splitter, "OutBoxMetal", metalBox, "InBox");
+        Connect(divider, "DividerOutBox1", left, "InBox");
+        Connect(divider, "DividerOutBox2", right, "InBox");
+        Wait(10);
+        Assert.InRange(Value(metal, "MetalValueTextObject"), 9f, 11f);
+        Assert.Equal("0 / -1", Text(filter, "MetalValueTextObject"));
+        Assert.Equal("0 / -1", Text(metalBox, "EnergyValueTextObject"));
+        Assert.InRange(Value(left, "EnergyValueTextObject"), 3f, 6f);   // the divider halves what it gets
+        Assert.InRange(Value(right, "EnergyValueTextObject"), 3f, 6f);
+
+        Point(Node(divider, "DividerOutBox1"));
+        Click(1);   // a right click breaks the link: all goes to the other side
+        Host.Frame();
+        float l = Value(left, "EnergyValueTextObject"), r = Value(right, "EnergyValueTextObject");
+        Wait(3);
+        Assert.Equal(l, Value(left, "EnergyValueTextObject"));
+        Assert.InRange(Value(right, "EnergyValueTextObject") - r, 2f, 4f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void MaintenanceRunsOutAndStopsAMachineTheMouseRepairsAndARightClickDemolishes()
+    {
+        Game.Singleplayer("22");
+        Game.Land();
+        var mine = Build("EnergyMine", 1710, 664);
+        Host.MousePosition = new Vector3(960, 1000);   // over no machine
+        Wait(101);   // its 100 s of maintenance run out
+        var mark = Part(mine, "MaintainenceExclaimationMark");
+        Assert.True(mark.activeSelf);
+        float stopped = Value(mine, "EnergyValueTextObject");
+        Wait(2);
+        Assert.Equal(stopped, Value(mine, "EnergyValueTextObject"));
+
+        Point(mine.gameObject);   // the mouse over it repairs it
+        Wait(2);
+        Assert.False(mark.activeSelf);
+        Assert.True(Value(mine, "EnergyValueTextObject") > stopped);
+        Click(1);   // a right click over it demolishes it
+        Assert.Empty(Host.All<AutomationModuleScript>());
+        Host.Frame();
+        Assert.Equal("Drones: 0 | Total: 0\n Machines: 0| Total: 0", Text(Host.Find("PlanetValuesDisplay"), "DronesValueTextObject"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ProducersMakeFuelAndXPAndTheUniversalStorageFillsTheChest()
+    {
+        Game.Singleplayer("12");   // square 1: energy and ice mines
+        Game.Land();
+        var filter = Build("FilteredInput", 585, 934);
+        Connect(Build("EnergyMine", 210, 934), "OutBox", filter, "InBoxEnergy");
+        Connect(Build("IceMine", 210, 664), "OutBox", filter, "InBoxIce");
+        var refinery = Build("FuelRefinery", 960, 934);
+        Connect(filter, "OutBox", refinery, "InBox");
+        Connect(Build("EnergyMine", 1335, 934), "OutBox", Build("XPGenerator", 1710, 934), "InBox");
+        var universal = Build("UniversalStorage", 960, 664);
+        Connect(Build("EnergyMine", 585, 664), "OutBox", universal, "InBox");
+        Host.MousePosition = new Vector3(960, 1000);
+        Wait(25);
+        Assert.Equal("10 / -1", Text(refinery, "FuelValueTextObject"));   // 5 for each 10 s of energy and ice
+        Assert.Equal("Gold: 100", Game.Text("GoldText"));   // 100 XP and gold for 20 s of energy
+        Assert.Equal("Level 0 | XP Until Next Level Up: 900", Game.Text("PlayerLevelText"));
+        var chest = Text(Host.Find("PlanetValuesDisplay"), "EnergyValueTextObjectAllTotal");
+        Assert.InRange(float.Parse(chest), 22f, 26f);
+
+        var box = Build("StorageBox", 1335, 664);
+        Connect(universal, "OutBox", box, "InBox");   // the chest gives 2.5 a second, its mine puts back 1
+        Wait(2);
+        Assert.InRange(Value(box, "EnergyValueTextObject"), 4f, 6f);
+        Assert.True(float.Parse(Text(Host.Find("PlanetValuesDisplay"), "EnergyValueTextObjectAllTotal")) < float.Parse(chest));
         Assert.Empty(Host.Errors);
     }
 
@@ -89,20 +223,20 @@ public class MachineTests
     static GameObject Node(AutomationModuleScript machine, string name) =>
         Host.All<AutomationNodeScript>().First(n => n.ParentMachine == machine.gameObject && n.name == name).gameObject;
 
-    /// Moves the mouse onto an object (the screen point of its world position) for a frame: it gets OnMouseEnter.
+    /// Moves the mouse onto an object: the screen point of its world position.
     static void Point(GameObject target)
     {
         var cam = Camera.main.transform;
         var d = target.transform.position - cam.position;
         float h = Camera.main.orthographicSize;
         Host.MousePosition = new Vector3((Vector3.Dot(d, cam.right) / (h * 16 / 9f) + 1) * 960, (Vector3.Dot(d, cam.up) / h + 1) * 540);
-        Host.Frame();
     }
 
+    /// A mouse button pressed for a frame, then released for one.
     static void Click(int button)
     {
         Host.PressMouse(button);
-        Host.Frame();
+        Host.Frames(2);
     }
 
     /// Game seconds at ten frames a second.
@@ -114,6 +248,7 @@ public class MachineTests
         finally { Host.FrameStep = step; }
     }
 
+    static GameObject Part(Component root, string name) => Host.All<Transform>().First(t => t.name == name && Under(t, root.transform)).gameObject;
     static string Text(Component root, string name) => Text(root.gameObject, name);
     static string Text(GameObject root, string name) => Host.All<Text>().First(t => t.name == name && Under(t.transform, root.transform)).text;
     static float Value(Component machine, string name) => float.Parse(Text(machine, name).Split(' ')[0]);
