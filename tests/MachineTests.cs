@@ -65,7 +65,7 @@ public class MachineTests
     }
 
     [Fact]
-    public void DronesHaulPickupMetalAndRepairMachinesAndTurretsShootTheNearestEnemy()
+    public void DronesHaulMetalAndRepairMachinesAndTurretsShootTheNearestEnemy()
     {
         Game.Singleplayer("84");   // square 5 (metal mines) with skeleton mages, which come to the player
         Game.Land();
@@ -87,6 +87,10 @@ public class MachineTests
         Host.Frames(10);
         var gun = Host.Find("TurretGun").transform;
         Assert.Contains(GameObject.FindGameObjectsWithTag("EnemyTag"), e => Vector3.Dot(gun.right, (gun.position - e.transform.position).normalized) > 0.9f);
+        var dropOff = Build("DropOffPoint", 1335, 934);
+        Host.MousePosition = new Vector3(960, 1000);
+        Wait(12);
+        Assert.InRange(Value(dropOff, "MetalValueTextObject"), 5f, 50f);   // brought from the planet storage
         Assert.Empty(Host.Errors);
     }
 
