@@ -278,13 +278,13 @@ namespace UnityEngine.StandIn
             Time.deltaTime = Host.FrameStep * Time.timeScale;
             Time.time += Time.deltaTime;
             StartPending();
+            Physics2D.MouseOver();   // as Unity's input events (OnMouseXXX): before Update, for this frame's mouse
             foreach (var b in behaviours.Where(b => b.started).ToList()) if (Alive(b)) Messages.Send(b, "Update");
             ResumeCoroutines(false);
             foreach (var b in behaviours.Where(b => b.started).ToList()) if (Alive(b)) Messages.Send(b, "LateUpdate");
             StartPending();   // as in Unity, what Update instantiated starts before it meets the physics step
             Physics.Step(Time.deltaTime);
             Physics2D.Step(Time.deltaTime);
-            Physics2D.MouseOver();
             ResumeCoroutines(true);
             foreach (var obj in toDestroy.ToList())
             {
