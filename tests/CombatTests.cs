@@ -15,7 +15,7 @@ public class CombatTests
         Game.Land();
         var weapon = Game.One<WeaponScript2d>();
         Game.Key(KeyCode.Alpha1);
-        MouseAt(Game.Player.transform.position + Vector3.right * 100);
+        Game.MouseAt(Game.Player.transform.position + Vector3.right * 100);
         Click();
         Host.Frame();
         Assert.True(weapon.Fist.activeSelf && weapon.WhooshAnimation.activeSelf && weapon.SwordHitbox.activeSelf);
@@ -23,7 +23,7 @@ public class CombatTests
         var gun = Equip(6, "BoxGun");
         Game.Key(KeyCode.Alpha2);
         var target = Game.Player.transform.position + new Vector3(100, 40);
-        MouseAt(target);
+        Game.MouseAt(target);
         Click();
         var bullet = Assert.Single(Host.All<BulletScript2d>());
         var v = bullet.GetComponent<Rigidbody2D>().velocity;
@@ -45,7 +45,7 @@ public class CombatTests
         var health = plant.Healthbar.GetComponent<HealthbarScript>();
         float start = health.Health;
         Game.Key(KeyCode.Alpha2);   // the gun slot without a gun: the fist
-        MouseAt(plant.transform.position);
+        Game.MouseAt(plant.transform.position);
         Click();
         Host.Frames(24);
         Assert.False(Game.One<WeaponScript2d>().SwordHitbox.activeSelf);   // the swing is over, its cooldown is not
@@ -59,7 +59,7 @@ public class CombatTests
 
         var sword = Equip(7, "BoxSword");
         Game.Key(KeyCode.Alpha1, 30);
-        MouseAt(plant.transform.position);
+        Game.MouseAt(plant.transform.position);
         Click();
         Host.Frames(2);
         Assert.Equal(start - 4 - sword.Damage, health.Health, 3);
@@ -91,7 +91,7 @@ public class CombatTests
         for (int i = 0; i < 60 && mage; i++)
         {
             at = mage.transform.position;
-            MouseAt(at);
+            Game.MouseAt(at);
             Click();
             Host.Frames(10);
         }
@@ -177,24 +177,9 @@ public class CombatTests
         Host.Frame();
     }
 
-    /// The mouse over a world point, through the following camera.
-    static void MouseAt(Vector3 world)
-    {
-        var cam = Camera.main;
-        var local = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
-        float h = cam.orthographicSize, w = h * 1920 / 1080;
-        Host.MousePosition = new Vector3((local.x / w + 1) * 960, (local.y / h + 1) * 540);
-    }
-
     /// Walks along the surface toward a point until done (or the frames run out).
-    static bool Walk(Vector3 toward, Func<bool> done, int frames = 200)
-    {
-        var player = Game.Player.transform;
-        Host.SetAxis("Horizontal", Vector3.Dot(toward - player.position, player.right) < 0 ? -1 : 1);
-        bool ok = WaitFor(done, frames);
-        Host.SetAxis("Horizontal", 0);
-        return ok;
-    }
+    static bool Walk(Vector3 toward, Func<bool> done, int frames = 200) =>
+        Game.Walk(Vector3.Dot(toward - Game.Player.transform.position, Game.Player.transform.right) < 0 ? -1 : 1, done, frames);
 
     /// With debug mode's item worth slider at 0 the shop is free: opens the inventory, refreshes the shop until it
     /// offers an item of the type, buys it and places it in the box.

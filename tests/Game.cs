@@ -1,4 +1,5 @@
 // Shared test helpers: load the example's scenes and drive them as a player would.
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -52,5 +53,23 @@ static class Game
         Host.SetAxis(axis, value);
         Host.Frames(frames);
         Host.SetAxis(axis, 0);
+    }
+
+    /// The mouse over a world point: its screen point through the main camera (orthographic, 1920 x 1080).
+    public static void MouseAt(Vector3 world)
+    {
+        var cam = Camera.main;
+        var local = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
+        float h = cam.orthographicSize, w = h * 1920 / 1080;
+        Host.MousePosition = new Vector3((local.x / w + 1) * 960, (local.y / h + 1) * 540);
+    }
+
+    /// Holds Horizontal (-1 left, 1 right) until done or the frames run out; whether it got done.
+    public static bool Walk(float direction, Func<bool> done, int frames = 300)
+    {
+        Host.SetAxis("Horizontal", direction);
+        for (int i = 0; i < frames && !done(); i++) Host.Frame();
+        Host.SetAxis("Horizontal", 0);
+        return done();
     }
 }

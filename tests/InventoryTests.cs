@@ -77,7 +77,7 @@ public class InventoryTests
         Assert.True(Host.Find("Fist").activeSelf);
 
         Game.Key(KeyCode.I);
-        Walk(-1, () => crate == null);
+        Assert.True(Game.Walk(-1, () => crate == null));
         Assert.Contains(Host.All<InventorySlotScript>(), s => s.InventorySlotType == 0 && s.Item == sword.gameObject);
         Assert.Empty(Host.Errors);
     }
@@ -124,17 +124,10 @@ public class InventoryTests
         Game.Land();
         var crate = Host.Find("LootCrate");
         Assert.StartsWith("Item Type: Sword", crate.GetComponent<PhysicalItemScript>().ItemTypeText.GetComponent<UnityEngine.UI.Text>().text);
-        Walk(1, () => crate == null);
+        Assert.True(Game.Walk(1, () => crate == null));
         var item = Item(Host.All<InventorySlotScript>().Single(s => s.InventorySlotType == 0 && s.Item != null));
         Assert.Equal(7, item.ItemType);
         return item;
     }
 
-    static void Walk(float direction, Func<bool> done)
-    {
-        Host.SetAxis("Horizontal", direction);
-        for (int i = 0; i < 300 && !done(); i++) Host.Frame();
-        Host.SetAxis("Horizontal", 0);
-        Assert.True(done());
-    }
 }

@@ -138,7 +138,7 @@ public class MachineTests
         Assert.InRange(Value(left, "EnergyValueTextObject"), 3f, 6f);   // the divider halves what it gets
         Assert.InRange(Value(right, "EnergyValueTextObject"), 3f, 6f);
 
-        Point(Node(divider, "DividerOutBox1"));
+        Game.MouseAt(Node(divider, "DividerOutBox1").transform.position);
         Click(1);   // a right click breaks the link: all goes to the other side
         Host.Frame();
         float l = Value(left, "EnergyValueTextObject"), r = Value(right, "EnergyValueTextObject");
@@ -162,7 +162,7 @@ public class MachineTests
         Wait(2);
         Assert.Equal(stopped, Value(mine, "EnergyValueTextObject"));
 
-        Point(mine.gameObject);   // the mouse over it repairs it
+        Game.MouseAt(mine.transform.position);   // the mouse over it repairs it
         Wait(2);
         Assert.False(mark.activeSelf);
         Assert.True(Value(mine, "EnergyValueTextObject") > stopped);
@@ -218,23 +218,14 @@ public class MachineTests
     /// A left click on one machine's node, then one on the other's.
     static void Connect(AutomationModuleScript from, string fromNode, AutomationModuleScript to, string toNode)
     {
-        Point(Node(from, fromNode));
+        Game.MouseAt(Node(from, fromNode).transform.position);
         Click(0);
-        Point(Node(to, toNode));
+        Game.MouseAt(Node(to, toNode).transform.position);
         Click(0);
     }
 
     static GameObject Node(AutomationModuleScript machine, string name) =>
         Host.All<AutomationNodeScript>().First(n => n.ParentMachine == machine.gameObject && n.name == name).gameObject;
-
-    /// Moves the mouse onto an object: the screen point of its world position.
-    static void Point(GameObject target)
-    {
-        var cam = Camera.main.transform;
-        var d = target.transform.position - cam.position;
-        float h = Camera.main.orthographicSize;
-        Host.MousePosition = new Vector3((Vector3.Dot(d, cam.right) / (h * 16 / 9f) + 1) * 960, (Vector3.Dot(d, cam.up) / h + 1) * 540);
-    }
 
     /// A mouse button pressed for a frame, then released for one.
     static void Click(int button)
