@@ -126,16 +126,11 @@ namespace UnityEngine.StandIn
             Guard(() => m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }));
         }
 
-        /// A physics or mouse message to every behaviour of an object. As in Unity, a behaviour gets its Start before
-        /// its first such message (an object instantiated during Update meets that frame's physics step unstarted).
+        /// A physics or mouse message to every behaviour of an object.
         internal static void Send(GameObject target, string name, object arg)
         {
             foreach (var c in target.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed && target.activeInHierarchy)
-                {
-                    if (!mb.started && mb.awoken) { mb.started = true; Send(mb, "Start"); }
-                    Send(mb, name, arg);
-                }
+                if (c is MonoBehaviour mb && !mb.destroyed && target.activeInHierarchy) Send(mb, name, arg);
         }
 
         internal static void Guard(Action action)
