@@ -243,15 +243,14 @@ namespace UnityEngine.StandIn
             return co;
         }
 
-        static bool Step(Coroutine co)
+        static void Step(Coroutine co)
         {
             bool more = false;
             Messages.Guard(() => more = co.routine.MoveNext());
-            if (!more) { coroutines.Remove(co); return false; }
+            if (!more) { coroutines.Remove(co); return; }
             co.waitFor = co.routine.Current;
             if (co.waitFor is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
             if (!coroutines.Contains(co)) coroutines.Add(co);
-            return true;
         }
 
         static void ResumeCoroutines(bool endOfFrame)

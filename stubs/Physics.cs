@@ -274,7 +274,7 @@ namespace UnityEngine
             shapes = World.Live<Collider2D>().Select(Make).ToList();
             foreach (var s in shapes) s.body = BodyOf(s.c.transform);
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
-            var events = new List<(Shape a, Shape b, bool trigger, Vector2 normal)>();
+            var events = new List<((Collider2D, Collider2D) key, Shape a, Shape b, bool trigger, Vector2 normal)>();
             for (int i = 0; i < shapes.Count; i++)
             {
                 var a = shapes[i];
@@ -291,13 +291,12 @@ namespace UnityEngine
                     var key = a.c.GetHashCode() < b.c.GetHashCode() ? (a.c, b.c) : (b.c, a.c);
                     if (now.ContainsKey(key)) continue;
                     now[key] = trigger;
-                    events.Add((a, b, trigger, n));
+                    events.Add((key, a, b, trigger, n));
                 }
             }
 
-            foreach (var (a, b, trigger, n) in events)
+            foreach (var (key, a, b, trigger, n) in events)
             {
-                var key = a.c.GetHashCode() < b.c.GetHashCode() ? (a.c, b.c) : (b.c, a.c);
                 bool was = touching.ContainsKey(key);
                 if (trigger)
                 {
