@@ -92,21 +92,33 @@ public class GalaxyTests
     }
 
     [Fact]
-    public void FClaimsAndUnclaimsTheCurrentStarAndGRecoloursTheClaims()
+    public void FClaimsAndUnclaimsTheCurrentStarForItsCostAndGRecoloursTheClaims()
     {
         ToGalaxy();
         var star = Sky.CurrentStar.GetComponent<Starsystemscript_SINGLE_>();
-        Game.Key(KeyCode.F);
+        var e = Energy();
+        Game.Key(KeyCode.F, 2);
         Assert.True(star.isclaimed);
+        Assert.InRange(e - Energy(), 9.9f, 10f);   // the claim cost, less two frames' gain
         Assert.True(star.StarClaimObject.activeSelf);
         Assert.Equal(Colour(Sky.StarClaimColour), star.StarClaimObject.GetComponent<Renderer>().material.color);
         var before = Sky.StarClaimColour;
         Game.Key(KeyCode.G);
         Assert.NotEqual(before, Sky.StarClaimColour);
         Assert.All(Stars, s => Assert.Equal(Colour(Sky.StarClaimColour), s.StarClaimObject.GetComponent<Renderer>().material.color));
-        Game.Key(KeyCode.F);
+        e = Energy();
+        Game.Key(KeyCode.F, 2);
         Assert.False(star.isclaimed);
         Assert.False(star.StarClaimObject.activeSelf);
+        Assert.InRange(e - Energy(), 3.9f, 4f);   // the unclaim cost
+        for (int i = 0; i < 4; i++) Game.Key(KeyCode.F, 2);   // 36 -> 26 -> 22 -> 12 -> 8
+        Host.Log.Clear();
+        e = Energy();
+        Assert.True(e < star.ClaimCost);
+        Game.Key(KeyCode.F, 2);
+        Assert.False(star.isclaimed);
+        Assert.Contains("cannot claim star, not enough energy", Host.Log);
+        Assert.InRange(Energy() - e, 0f, 0.1f);   // only the unclaimed gain
         Assert.Empty(Host.Errors);
     }
 
@@ -254,9 +266,10 @@ public class GalaxyTests
         if (n > 0) Game.Axis(axis, d * 12 / n, n);
     }
 
+    static float Energy() => float.Parse(Game.Text("EnergyTextPlayer").Substring("Energy: ".Length));
+
     static float EnergyGain(int frames)
     {
-        float Energy() => float.Parse(Game.Text("EnergyTextPlayer").Substring("Energy: ".Length));
         var e = Energy();
         Host.Frames(frames);
         return Energy() - e;

@@ -63,12 +63,12 @@ public class GalaxySpawner_SINGLE_ : MonoBehaviour
         }
         if (isclaim)
         {
-            if(localplayercollection != null && localstar != null)
+            if(localplayercollection != null && localstar != null && localplayercollection.GetComponent<PlayerCollectionScript>().player.GetComponent<PlayerNetworkScript_SINGLE_>().DoesPlayerHaveEnoughEnergy((int)localstar.GetComponent<Starsystemscript_SINGLE_>().ClaimCost))
             {
                 return(true);
             }
         }
-        else if(localplayercollection != null  && localstar != null)
+        else if(localplayercollection != null  && localstar != null && localplayercollection.GetComponent<PlayerCollectionScript>().player.GetComponent<PlayerNetworkScript_SINGLE_>().DoesPlayerHaveEnoughEnergy((int)localstar.GetComponent<Starsystemscript_SINGLE_>().DestroyCost))
         {
             return (true);
         }
@@ -80,6 +80,14 @@ public class GalaxySpawner_SINGLE_ : MonoBehaviour
         AllPlayerCollections = GameObject.FindGameObjectsWithTag("PlayerCollection");
         foreach (GameObject g in AllPlayerCollections)
         {
+            if(change == 1)
+            {
+                g.GetComponent<PlayerCollectionScript>().player.GetComponent<PlayerNetworkScript_SINGLE_>().ChangeEnergy((int)star.GetComponent<Starsystemscript_SINGLE_>().ClaimCost);
+            }
+            if (change == -1)
+            {
+                g.GetComponent<PlayerCollectionScript>().player.GetComponent<PlayerNetworkScript_SINGLE_>().ChangeEnergy((int)star.GetComponent<Starsystemscript_SINGLE_>().DestroyCost);
+            }
         }
     }
 
