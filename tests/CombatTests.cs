@@ -185,7 +185,7 @@ public class CombatTests
     /// offers an item of the type, buys it and places it in the box.
     static InventoryItemScript Equip(int type, string box)
     {
-        Game.Key(KeyCode.Escape);
+        Game.Key(KeyCode.Escape, 2);
         Host.Click("DebugToggle");
         Host.Frames(2);
         Host.SetSlider(Host.Find("ItemWorthSlider"), 0);

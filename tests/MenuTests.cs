@@ -44,7 +44,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void MenuButtons_Multiplayer_HowToPlay_Quit_Singleplayer()
+    public void MenuButtons_Multiplayer_HowToPlay_Singleplayer_PauseDebugAndMenu_Quit()
     {
         Game.Menu();
         Host.Click("MultiplayerButton");
@@ -57,12 +57,26 @@ public class MenuTests
         Host.Frame();
         Assert.True(Host.Find("HelpSlides").activeSelf);
 
+        Host.Click("SingleplayerButton");
+        Host.Frames(5);
+        Assert.Equal("SingleplayerScene", Host.SceneName);
+        var gm = Game.One<GlobalManager>();
+        Game.Key(KeyCode.Escape, 2);
+        Host.Click("DebugButton");   // -3 turns debug mode on in the pause menu...
+        Host.Frames(2);
+        Assert.True(gm.IsDebugMode);   // ...and it stays on
+        Game.Key(KeyCode.Escape, 2);
+        Game.Key(KeyCode.V, 2);
+        Assert.False(gm.isplanetscene || Host.Find("2dScene").activeSelf);
+        Game.Key(KeyCode.V, 2);
+        Assert.True(gm.isplanetscene);
+
+        Game.Key(KeyCode.Escape, 2);
+        Host.Click("MenuButton");   // -1 back to the menu
+        Host.Frames(2);
+        Assert.Equal("MenuScene", Host.SceneName);
         Host.Click("QuitButton");
         Assert.True(Host.QuitRequested);
-
-        Host.Click("SingleplayerButton");
-        Host.Frame();   // one more frame, run by hand: the quit request only stops Host.Frames
-        Assert.Equal("SingleplayerScene", Host.SceneName);
         Assert.Empty(Host.Errors);
     }
 

@@ -70,10 +70,6 @@ public class PlanetTests
         Assert.True(gm.IsDebugMode && Host.Find("DebugTools").activeSelf);
         Assert.Equal(Color.green, Host.Find("DebugModeImage").GetComponent<UnityEngine.UI.RawImage>().color);
         Assert.Equal((2f, 30f), (gm.EnemyWorthMultiplier, gm.ItemWorthMultiplier));
-        Host.Click("DebugButton");                  // -3 flips debug mode...
-        Assert.False(gm.IsDebugMode);
-        Host.Frame();                               // ...and the shown toggle holds it to its own state
-        Assert.True(gm.IsDebugMode);
         Game.Key(KeyCode.Escape, 2);
         Assert.False(Host.Find("PauseMenu").activeSelf);
         Game.Key(KeyCode.V, 2);
@@ -82,11 +78,12 @@ public class PlanetTests
         Game.Key(KeyCode.V, 2);
         Assert.True(gm.isplanetscene && music.isPlaying && !select.isPlaying);
         Game.Key(KeyCode.Escape, 2);
-        Host.Click("QuitButton");
-        Assert.True(Host.QuitRequested);
-        Host.Click("MenuButton");
-        Host.Frame();
-        Assert.Equal("MenuScene", Host.SceneName);
+        Host.Click("DebugToggle");
+        Host.Frames(2);
+        Assert.False(gm.IsDebugMode || Host.Find("DebugTools").activeSelf);
+        Game.Key(KeyCode.Escape, 2);
+        Game.Key(KeyCode.V, 2);                     // V does nothing without debug mode
+        Assert.True(gm.isplanetscene && Host.Find("2dScene").activeSelf);
         Assert.Empty(Host.Errors);
     }
 

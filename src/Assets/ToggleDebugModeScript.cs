@@ -12,7 +12,7 @@ public class ToggleDebugModeScript: MonoBehaviour {
 	}
 	
    public void OnValueChanged () {
-     
+             GlobalManager.GetComponent<GlobalManager>().ToggleDebugMode(GetComponent<Toggle>().isOn);
     }
     void Update(){
         if (GlobalManager == null){
@@ -23,7 +23,6 @@ public class ToggleDebugModeScript: MonoBehaviour {
             }else{
                 DebugToolsGameobject.SetActive(false);
             }
-             GlobalManager.GetComponent<GlobalManager>().ToggleDebugMode(GetComponent<Toggle>().isOn);
         }
     }
 }
