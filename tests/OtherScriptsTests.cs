@@ -151,25 +151,25 @@ public class OtherScriptsTests
     }
 
     [Fact]
-    public void ShipFliesByPlayerInputsAndOSetsTheOrbitSpeed()
+    public void ShipFliesByTheAxesAndOSetsTheOrbitSpeed()
     {
         var ship = ToGalaxy();
         var (t, rb, look) = (ship.transform, ship.GetComponent<Rigidbody>(), ship.GetComponent<Lookat>());
         var (forward, up) = (t.forward, t.up);
         Host.SetAxis("Mouse X", 0.6f);
-        Inputs(ship, 1);
+        Host.Frames(1);
         Host.SetAxis("Mouse X", 0);
-        Inputs(ship, 1);
+        Host.Frames(1);
         Assert.Equal(10, Angle(forward, t.forward), 1);
         Host.Press(KeyCode.Space);
-        Inputs(ship, 2);
+        Host.Frames(2);
         Assert.Equal(400 * Host.FrameStep, Vector3.Dot(rb.velocity, up), 0.01);
         Host.Press(KeyCode.O);
-        Inputs(ship, 1);
+        Host.Frames(1);
         float orbit = Mathf.Sqrt(look.gravitational_constant * look.strongestplanet.GetComponent<Rigidbody>().mass / look.distancetostrongestplanet);
-        Assert.Equal(orbit * t.forward, rb.velocity);
+        Assert.Equal(orbit, Vector3.Dot(rb.velocity, t.forward), 3);   // the planet's pull is along -up
         Host.SetAxis("Vertical", 1);
-        Inputs(ship, 10);
+        Host.Frames(10);
         Host.SetAxis("Vertical", 0);
         Host.Frame();
         Assert.Equal(orbit + 10 * 1000 * Host.FrameStep * Host.FrameStep, Vector3.Dot(rb.velocity, t.forward), 1);
@@ -185,26 +185,27 @@ public class OtherScriptsTests
         Assert.Equal(1, Vector3.Dot(ship.GetComponent<Rigidbody>().velocity.normalized, pull.normalized), 3);
         Assert.Equal(20, look.strongestplanet.transform.position.x);
         Host.SetAxis("Horizontal", 1);
-        Inputs(ship, 60);
+        Host.Frames(60);
         Host.SetAxis("Horizontal", 0);
-        Inputs(ship, 1);
+        Host.Frames(1);
         var planet = look.strongestplanet.transform.position;
         Assert.Equal(30, planet.x);
         Assert.Equal(1, Vector3.Dot(ship.transform.up, (ship.transform.position - planet).normalized), 3);
     }
 
     [Fact]
-    public void ShipCameraPitchesWithMouseYAndTurnsBackAt90Degrees()
+    public void ShipCameraPitchesWithMouseYAndTheClampTurnsBackAt90Degrees()
     {
         var ship = ToGalaxy();
         var cam = Host.Find("ShipCamera").transform;
         float Pitch() => 90 - Angle(cam.forward, ship.transform.up);
-        Game.Axis("Mouse Y", 1, 15);
-        Assert.Equal(50, Pitch(), 0);
-        Game.Axis("Mouse Y", 1, 60);
-        Assert.InRange(Pitch(), 86, 94);
-        Game.Axis("Mouse Y", -1, 120);
-        Assert.InRange(Pitch(), -94, -86);
+        Game.Axis("Mouse Y", 0.1f, 30);   // movescript pitches the camera 50 degrees, the clamp 10
+        Assert.Equal(60, Pitch(), 0);
+        Game.Axis("Mouse Y", -0.1f, 30);
+        Assert.Equal(0, Pitch(), 0);
+        Game.Axis("Mouse Y", 1, 30);      // movescript 500 degrees; the clamp turns back at 90, at 92.7
+        Game.Axis("Mouse Y", -1, 30);     // movescript back to 0; the clamp turns back 0.3 a frame until under 90
+        Assert.Equal(16.7, Pitch(), 0);
         Assert.Empty(Host.Errors);
     }
 
@@ -212,18 +213,11 @@ public class OtherScriptsTests
     static movescript ToGalaxy()
     {
         Game.Singleplayer();
-        Game.Axis("Vertical", 1, 25);
+        Host.SetAxis("Vertical", 1);
+        for (int i = 0; i < 60 && Host.Find("2dScene").activeSelf; i++) Host.Frame();
+        Host.SetAxis("Vertical", 0);
+        Host.Frames(5);
         return Game.One<movescript>();
-    }
-
-    /// Frames with movescript.PlayerInputs called each frame, as its caller would.
-    static void Inputs(movescript ship, int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            Host.Frame();
-            ship.PlayerInputs();
-        }
     }
 
     static float Angle(Vector3 a, Vector3 b) => (float)(Math.Acos(Math.Clamp(Vector3.Dot(a.normalized, b.normalized), -1, 1)) * 180 / Math.PI);

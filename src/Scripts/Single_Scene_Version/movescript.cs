@@ -80,6 +80,7 @@ public class movescript : MonoBehaviour
         {
             forceneededtoorbit = 0;
         }
+        PlayerInputs();
         
 
 
