@@ -144,10 +144,11 @@ public class PlayerTests
         Assert.True(Pc.PlayerLegsDisplaySprite.activeSelf);
         float def = Pc.TotalDefencePoints, defPoison = Pc.TotalDefencePoison;
         Assert.True(def > 0);
-        Hit(40, 0, 0, 0, 0);
+        Hit(40, 0, 0, 20, 0);
         Assert.Equal(100 - 40 * (1000 - def) / 1000, Bar(Pc.Healthbar).Health, 3);
-        Assert.Equal(98f, Bar(legs.DurabilityHealthbar).Health);   // a twentieth of the hit
-        Host.Frames(2);
+        Assert.Equal(98f, Bar(legs.DurabilityHealthbar).Health);   // a twentieth of the hit; the fire buildup does not repair it
+        Host.Frames(60);
+        Assert.Equal(98f, Bar(legs.DurabilityHealthbar).Health);   // the planet's ice buildup does not repair it either
         Assert.Equal(def * 0.98f, Pc.TotalDefencePoints, 1);
         Hit(0, 20, 0, 0, 0);
         Assert.Equal(20 * (1000 - defPoison) / 1000, Bar(Pc.PoisonBuildupBar).Health, 3);

@@ -192,7 +192,7 @@ public class HealthbarScript : MonoBehaviour
                     res = 0;
                 }
                 Health -= (damage * res);
-                DamageArmourItems(damage / 20);
+                if (damage > 0) DamageArmourItems(damage / 20);
             }
             else
             {
