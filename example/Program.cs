@@ -1,6 +1,6 @@
 // The start: does Unity's part. Loads "MenuScene", runs the input steps given on the command line in order,
 // then prints the scene's name and the text of every active UI Text (what the screen shows).
-// Steps: frames:N  key:K  hold:K:N  hold:Axis:V:N  mouse:X,Y  button:B  click:Name  type:Name:Text  slider:Name:V
+// Steps: frames:N  key:K  hold:K:N  hold:Axis:V:N  mouse:X,Y  button:B  click:Name  hover:Name  type:Name:Text  slider:Name:V
 using System;
 using System.Globalization;
 using System.Linq;
@@ -10,6 +10,7 @@ using UnityEngine.UI;
 
 Scenes.Register();
 Host.LoadScene("MenuScene");
+GameObject hovered = null;
 foreach (var step in args)
 {
     if (Host.QuitRequested) break;
@@ -20,7 +21,7 @@ foreach (var text in Host.All<Text>())
     if (text.gameObject.activeInHierarchy && text.text != "")
         Console.WriteLine(text.text.Replace("\n", " | "));
 
-static void Run(string[] s)
+void Run(string[] s)
 {
     switch (s[0])
     {
@@ -31,6 +32,7 @@ static void Run(string[] s)
         case "mouse": var xy = s[1].Split(','); Host.MousePosition = new Vector3(Float(xy[0]), Float(xy[1]), 0); break;
         case "button": Host.PressMouse(Int(s[1])); Frames(1); break;
         case "click": Host.Click(Named(s[1])); break;
+        case "hover": if (hovered != null) Host.PointerExit(hovered); Host.PointerEnter(hovered = Named(s[1])); break;
         case "type": Host.Type(Named(s[1]), string.Join(":", s.Skip(2))); break;
         case "slider": Host.SetSlider(Named(s[1]), Float(s[2])); break;
         default: throw new ArgumentException("unknown step: " + string.Join(":", s));

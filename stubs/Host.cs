@@ -78,25 +78,28 @@ namespace UnityEngine.StandIn
             World.Objects().SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToList();
 
         public static void Click(string name) => Click(Find(name));
+        /// UI events (click, typing, a slider value, the pointer) reach only objects active in the hierarchy, as in Unity.
         public static void Click(GameObject target)
         {
+            if (!target.activeInHierarchy) return;
             target.GetComponent<Button>()?.onClick.Invoke();
             var toggle = target.GetComponent<Toggle>();
             if (toggle != null) toggle.isOn = !toggle.isOn;
             target.GetComponent<EventTrigger>()?.Execute(EventTriggerType.PointerClick);
         }
 
-        public static void PointerEnter(GameObject target) => target.GetComponent<EventTrigger>()?.Execute(EventTriggerType.PointerEnter);
-        public static void PointerExit(GameObject target) => target.GetComponent<EventTrigger>()?.Execute(EventTriggerType.PointerExit);
+        public static void PointerEnter(GameObject target) { if (target.activeInHierarchy) target.GetComponent<EventTrigger>()?.Execute(EventTriggerType.PointerEnter); }
+        public static void PointerExit(GameObject target) { if (target.activeInHierarchy) target.GetComponent<EventTrigger>()?.Execute(EventTriggerType.PointerExit); }
 
         public static void Type(GameObject field, string text)
         {
+            if (!field.activeInHierarchy) return;
             var input = field.GetComponent<InputField>();
             input.text = text;
             input.onEndEdit.Invoke(text);
         }
 
-        public static void SetSlider(GameObject slider, float value) => slider.GetComponent<Slider>().value = value;
+        public static void SetSlider(GameObject slider, float value) { if (slider.activeInHierarchy) slider.GetComponent<Slider>().value = value; }
 
         internal static void Print(string line)
         {

@@ -103,6 +103,8 @@ public class MachineTests
         Assert.Equal(1f, Time.timeScale);
         foreach (var mine in new[] { "Energy", "Metal", "Ice" })
             Assert.True(!Host.Find("Build" + mine + "MineButton").activeSelf && Host.Find("Cant" + mine + "MineOverlay").activeSelf);
+        Host.Click("BuildMetalMineButton");   // hidden: the click reaches nothing
+        Host.Frames(2);
         Assert.Empty(Host.Errors);
     }
 

@@ -63,6 +63,7 @@ public class PlanetTests
         Assert.True(Cursor.visible && Cursor.lockState == CursorLockMode.None && Time.timeScale == 0);
         Host.SetSlider(Host.Find("VolumeSlider"), 0.5f);
         Host.Click("DebugToggle");
+        Host.Frames(2);                             // the debug tools show
         Host.SetSlider(Host.Find("EnemyWorthSlider"), 2f);
         Host.SetSlider(Host.Find("ItemWorthSlider"), 30f);
         Host.Frames(5);
