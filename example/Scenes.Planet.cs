@@ -10,7 +10,7 @@ public static partial class Scenes
     static void BuildPlanet()
     {
         var cam = Obj("2dCamera", Scene2d, V(0, 0, -40), "MainCamera");
-        Add<Camera>(cam, "orthographic", true, "orthographicSize", 80f);
+        Add<Camera>(cam, "orthographicSize", 80f);
         Add<CamFollowPlayerScript>(cam, "mat", Mat(), "NoiseTexture", new Texture2D(1, 1), "RadialTexture", new Texture2D(1, 1));
         GameObject Parallax(int i) => Add<ParallaxScript>(Sprite2d("Parallax" + i, cam, V(0, 0, 100 + 10 * i)), "amount", 1f + i).gameObject;
         var minimap = Obj("MinimapCamera", Scene2d, V(0, 0, -815));

@@ -163,7 +163,7 @@ public static partial class Scenes
     static GameObject Panel(string name, GameObject parent, Vector3 pos = default, string tag = null)
     {
         var go = Obj(name, parent, pos, tag);
-        Add<Image>(go, "sprite", new Sprite());
+        Add<Image>(go);
         return go;
     }
 

@@ -41,7 +41,6 @@ namespace UnityEngine.StandIn
             World.Unload(true);
             Input.Clear();
             Time.timeScale = 1f;
-            Time.time = 0;
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
             QuitRequested = false;
@@ -68,7 +67,6 @@ namespace UnityEngine.StandIn
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
         public static Vector3 MousePosition { get => Input.mousePosition; set => Input.mousePosition = value; }
         public static void PressMouse(int button) => Press(KeyCode.Mouse0 + button);
-        public static void HoldMouse(int button, bool held) => Hold(KeyCode.Mouse0 + button, held);
 
         /// The serialized (inspector) form of a UnityEvent listener: copied and remapped by Instantiate.
         public static void Wire(UnityEventBase e, Object target, string method) => e.persistent.Add(new PersistentCall { target = target, method = method });
@@ -252,7 +250,6 @@ namespace UnityEngine.StandIn
             Messages.Guard(() => more = co.routine.MoveNext());
             if (!more) { coroutines.Remove(co); return; }
             co.waitFor = co.routine.Current;
-            if (co.waitFor is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
             if (!coroutines.Contains(co)) coroutines.Add(co);
         }
 
@@ -261,9 +258,7 @@ namespace UnityEngine.StandIn
             foreach (var co in coroutines.ToArray())
             {
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { coroutines.Remove(co); continue; }
-                bool due = endOfFrame ? co.waitFor is WaitForEndOfFrame
-                    : co.waitFor is WaitForSeconds ? Time.time >= co.resumeAt : !(co.waitFor is WaitForEndOfFrame);
-                if (due) Step(co);
+                if (endOfFrame == co.waitFor is WaitForEndOfFrame) Step(co);
             }
         }
 
@@ -273,7 +268,6 @@ namespace UnityEngine.StandIn
         {
             Input.BeginFrame();
             Time.deltaTime = Host.FrameStep * Time.timeScale;
-            Time.time += Time.deltaTime;
             StartPending();
             Physics2D.MouseOver();   // as Unity's input events (OnMouseXXX): before Update, for this frame's mouse
             foreach (var b in behaviours.Where(b => b.started).ToList()) if (Alive(b)) Messages.Send(b, "Update");
@@ -310,8 +304,8 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, A, D, E, F, G, I, M, O, Q, R, V, X, Z, Space, Escape, LeftArrow, RightArrow, Alpha1, Alpha2, Alpha4,
-        Keypad2, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, Mouse0, Mouse1, Mouse2
+        A, D, E, F, G, I, M, O, Q, R, V, X, Z, Space, Escape, LeftArrow, RightArrow, Alpha1, Alpha2, Alpha4,
+        Keypad2, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, Mouse0, Mouse1
     }
 
     public static class Input
@@ -338,7 +332,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => now.Contains(key);
         public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !before.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
@@ -348,7 +341,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float timeScale = 1f;
-        internal static float time;
     }
 
     public static class Debug
@@ -359,7 +351,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {

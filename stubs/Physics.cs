@@ -19,14 +19,7 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
     }
 
     public struct Ray
@@ -38,8 +31,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
     }
 
     public static class Physics
@@ -54,7 +45,7 @@ namespace UnityEngine
             foreach (var c in World.Live<Collider>())
             {
                 float d = Hit(c, ray);
-                if (d >= 0 && d <= best) { best = d; hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d }; }
+                if (d >= 0 && d <= best) { best = d; hitInfo = new RaycastHit { collider = c }; }
             }
             return hitInfo.collider != null;
         }
@@ -66,29 +57,11 @@ namespace UnityEngine
             {
                 var ls = t.lossyScale;
                 float r = s.radius * Mathf.Max(Mathf.Abs(ls.x), Mathf.Max(Mathf.Abs(ls.y), Mathf.Abs(ls.z)));
-                var oc = ray.origin - t.TransformPoint(s.center);
+                var oc = ray.origin - t.position;
                 float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
                 if (disc < 0) return -1;
                 float near = -b - Mathf.Sqrt(disc);
                 return q > 0 && near >= 0 ? near : -1;
-            }
-            if (c is BoxCollider box)
-            {
-                // Slab test in the box's own space, distances measured back in world space. As in Unity, a ray
-                // that starts inside a collider does not hit it.
-                Vector3 o = t.InverseTransformPoint(ray.origin), e = t.InverseTransformPoint(ray.origin + ray.direction) - o;
-                Vector3 min = box.center - box.size * 0.5f, max = box.center + box.size * 0.5f;
-                float enter = 0, exit = float.MaxValue;
-                for (int i = 0; i < 3; i++)
-                {
-                    float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, ei = i == 0 ? e.x : i == 1 ? e.y : e.z;
-                    float lo = i == 0 ? min.x : i == 1 ? min.y : min.z, hi = i == 0 ? max.x : i == 1 ? max.y : max.z;
-                    if (Mathf.Abs(ei) < 1e-9f) { if (oi < lo || oi > hi) return -1; continue; }
-                    float a = (lo - oi) / ei, b = (hi - oi) / ei;
-                    enter = Mathf.Max(enter, Mathf.Min(a, b));
-                    exit = Mathf.Min(exit, Mathf.Max(a, b));
-                }
-                return enter > 0 && enter <= exit ? enter : -1;
             }
             return -1;
         }
@@ -117,10 +90,9 @@ namespace UnityEngine
         internal bool Frozen => constraints == RigidbodyConstraints2D.FreezeAll;
     }
 
-    public class Collider2D : Behaviour
+    public class Collider2D : Component
     {
         public bool isTrigger;
-        public Vector2 offset;
     }
 
     public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
@@ -128,13 +100,11 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point;
         public Vector2 normal;
     }
 
     public class Collision2D
     {
-        public Collider2D collider;
         public GameObject gameObject;
         internal ContactPoint2D contact;
         public ContactPoint2D GetContact(int index) => contact;
@@ -185,7 +155,7 @@ namespace UnityEngine
         static Shape Make(Collider2D c)
         {
             c.transform.Pose(out var p, out var r, out var ls);
-            var s = new Shape { c = c, center = p + r * Vector3.Scale(ls, c.offset), z = p.z, ax = ((Vector2)(r * Vector3.right)).normalized };
+            var s = new Shape { c = c, center = p, z = p.z, ax = ((Vector2)(r * Vector3.right)).normalized };
             s.ay = new Vector2(-s.ax.y, s.ax.x);
             if (c is CircleCollider2D circle)
             {
@@ -305,8 +275,8 @@ namespace UnityEngine
                 }
                 else if (!was)
                 {
-                    Send(a.c, b.c, "OnCollisionEnter2D", new ContactPoint2D { normal = n, point = a.center });
-                    Send(b.c, a.c, "OnCollisionEnter2D", new ContactPoint2D { normal = -n, point = b.center });
+                    Send(a.c, b.c, "OnCollisionEnter2D", new ContactPoint2D { normal = n });
+                    Send(b.c, a.c, "OnCollisionEnter2D", new ContactPoint2D { normal = -n });
                 }
             }
             foreach (var pair in touching)
@@ -346,7 +316,7 @@ namespace UnityEngine
         static void Send(Collider2D to, Collider2D other, string message, ContactPoint2D? contact)
         {
             if (to.destroyed || !to.gameObject.activeInHierarchy) return;
-            object arg = contact.HasValue ? new Collision2D { collider = other, gameObject = other.gameObject, contact = contact.Value } : (object)other;
+            object arg = contact.HasValue ? new Collision2D { gameObject = other.gameObject, contact = contact.Value } : (object)other;
             Messages.Send(to.gameObject, message, arg);
         }
 

@@ -6,11 +6,9 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public class Camera : Behaviour
+    public class Camera : Component
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
 
         public static Camera main
         {
@@ -28,7 +26,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             float nx = position.x / Screen.width * 2 - 1, ny = position.y / Screen.height * 2 - 1;
-            float h = orthographic ? orthographicSize : position.z * Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2);
+            float h = orthographicSize;
             float w = h * Screen.width / Screen.height;
             return transform.position + transform.rotation * new Vector3(nx * w, ny * h, position.z);
         }
@@ -37,7 +35,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> Known = new Dictionary<string, Shader>();
-        internal static readonly Dictionary<string, object> Globals = new Dictionary<string, object>();
 
         public static Shader Find(string name)
         {
@@ -45,10 +42,10 @@ namespace UnityEngine
             return s;
         }
 
-        public static void SetGlobalVector(string name, Vector4 value) => Globals[name] = value;
-        public static void SetGlobalColor(string name, Color value) => Globals[name] = value;
-        public static void SetGlobalTexture(string name, Texture value) => Globals[name] = value;
-        public static void SetGlobalFloat(string name, float value) => Globals[name] = value;
+        public static void SetGlobalVector(string name, Vector4 value) { }
+        public static void SetGlobalColor(string name, Color value) { }
+        public static void SetGlobalTexture(string name, Texture value) { }
+        public static void SetGlobalFloat(string name, float value) { }
     }
 
     public class Material : Object
@@ -132,7 +129,7 @@ namespace UnityEngine
         public struct EmitParams { }
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public float volume = 1f;
         public bool isPlaying { get; private set; }
