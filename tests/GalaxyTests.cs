@@ -238,10 +238,7 @@ public class GalaxyTests
     static void ToGalaxy(bool start = true)
     {
         if (start) Game.Singleplayer("7");
-        var global = Game.One<GlobalManager>();
-        Host.SetAxis("Vertical", 1);
-        for (int i = 0; i < 60 && global.isplanetscene; i++) Host.Frame();
-        Host.SetAxis("Vertical", 0);
+        Game.FlyOut();
         Host.Frames(120);
     }
 

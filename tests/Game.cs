@@ -38,6 +38,15 @@ static class Game
         Host.Frames(240);
     }
 
+    /// From the planet: flies the ship up until the galaxy view shows, then lets go of the axis.
+    public static void FlyOut()
+    {
+        var global = One<GlobalManager>();
+        Host.SetAxis("Vertical", 1);
+        for (int i = 0; i < 60 && global.isplanetscene; i++) Host.Frame();
+        Host.SetAxis("Vertical", 0);
+    }
+
     public static GameObject Player => GameObject.FindGameObjectWithTag("2dplayer");
     public static T One<T>() where T : Component => Host.All<T>().First();
     public static string Text(string name) => Host.Find(name).GetComponent<Text>().text;

@@ -213,9 +213,7 @@ public class OtherScriptsTests
     static movescript ToGalaxy()
     {
         Game.Singleplayer();
-        Host.SetAxis("Vertical", 1);
-        for (int i = 0; i < 60 && Host.Find("2dScene").activeSelf; i++) Host.Frame();
-        Host.SetAxis("Vertical", 0);
+        Game.FlyOut();
         Host.Frames(5);
         return Game.One<movescript>();
     }
