@@ -72,8 +72,8 @@ public static partial class Scenes
         var whoosh = Off(Animated("WhooshAnimation", Weapon, V(1.5f, 0), "IsSetInactiveAfterAnimation", true));
         var hitbox = Off(Obj("SwordHitbox", Weapon, V(1.5f, 0), "SwordHitbox"));
         Add<BoxCollider2D>(hitbox, "size", new Vector2(2, 2), "isTrigger", true);
-        Add<WeaponScript2d>(Weapon, "BulletTemplate", Bullet("Bullet", false), "SwordSprite", new Sprite(), "GunSprite", new Sprite(),
-            "EmptySprite", new Sprite(), "Weapon", Sprite2d("WeaponSprite", Weapon, V(1, 0)), "Fist", Sprite2d("Fist", Weapon, V(1, 0)),
+        Add<WeaponScript2d>(Weapon, "BulletTemplate", Bullet("Bullet", false), "SwordSprite", BlankSprite(), "GunSprite", BlankSprite(),
+            "EmptySprite", BlankSprite(), "Weapon", Sprite2d("WeaponSprite", Weapon, V(1, 0)), "Fist", Sprite2d("Fist", Weapon, V(1, 0)),
             "WhooshAnimation", whoosh, "SwordHitbox", hitbox);
     }
 

@@ -126,7 +126,8 @@ public static partial class Scenes
 
     static Material Mat() => new Material(Shader.Find("Unlit/Color"));
     static Texture[] Textures(int n) => Enumerable.Range(0, n).Select(_ => (Texture)new Texture2D(1, 1)).ToArray();
-    static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(_ => new Sprite()).ToArray();
+    static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(_ => BlankSprite()).ToArray();
+    static Sprite BlankSprite() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
     static Material[] Mats(int n) => Enumerable.Range(0, n).Select(_ => Mat()).ToArray();
 
     static GameObject Mesh(string name, GameObject parent = null, Vector3 pos = default, string tag = null)
@@ -139,7 +140,7 @@ public static partial class Scenes
     static GameObject Sprite2d(string name, GameObject parent = null, Vector3 pos = default, string tag = null)
     {
         var go = Obj(name, parent, pos, tag);
-        Add<SpriteRenderer>(go, "sprite", new Sprite(), "sharedMaterial", Mat());
+        Add<SpriteRenderer>(go, "sprite", BlankSprite(), "sharedMaterial", Mat());
         return go;
     }
 

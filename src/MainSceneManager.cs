@@ -446,9 +446,6 @@ public class MainSceneManager : MonoBehaviour
             int z = (int)(WaveHeight3 * Mathf.PerlinNoise(((float)(j + 10000) / WaveWidth3), 0));
             p = new Vector2(i, (float)(x + y + z));
             PointsArray[i] = p;
-
-
-            i++;
         }
     }
 

@@ -152,7 +152,7 @@ public class NPCScript : MonoBehaviour
 
         if (movedir == 2)
         {
-            this.GetComponent<Transform>().Translate(disptopatrolpos.normalized * speed * Time.deltaTime, Space.Self);
+            this.GetComponent<Transform>().Translate(disptopatrolpos.normalized * speed * Time.deltaTime, Space.World);
         }
         if (movedir == 1)
         {

@@ -90,7 +90,6 @@ public class PhysicalItemScript : MonoBehaviour
                 }
 
                 SetItemNameUI();
-                IsItemDropSetup = true;
             }
         }
     }

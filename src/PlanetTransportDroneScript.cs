@@ -47,7 +47,7 @@ public class PlanetTransportDroneScript : MonoBehaviour
     void Start()
     {
         DroneResourceStorage.OnStart();
-        DroneTarget = GameObject.FindGameObjectWithTag("PlanetStorageController");
+        DroneTarget = SetDroneTargetPlanetCollection();
         DoGoToTarget = true;
     }
 
@@ -59,7 +59,7 @@ public class PlanetTransportDroneScript : MonoBehaviour
         {
             foreach (GameObject MachineObject in TheMachineAutomationModuleArray)
             {
-                if (MachineObject.GetComponent<AutomationModuleScript>().DoMaintainenceFlag)
+                if (MachineObject.GetComponent<AutomationModuleScript>().ThisPlanetID == ThisPlanetID && MachineObject.GetComponent<AutomationModuleScript>().DoMaintainenceFlag)
                 {
                     result = true;
                 }
@@ -359,10 +359,6 @@ public class PlanetTransportDroneScript : MonoBehaviour
                         TheMachineHealthbar.Health = TheMachineHealthbar.MaxHealth;
                         TheTargetMachine.IsMaintained = true;
                         TheTargetMachine.DoMaintainenceFlag = false;
-                    }
-                    else
-                    {
-                        SetNewTarget();
                     }
                 }
                 DoGoToTarget = false;

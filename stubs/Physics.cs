@@ -13,7 +13,10 @@ namespace UnityEngine
         public Vector3 velocity;
         [NonSerialized] internal Vector3 force;
         public void AddForce(Vector3 f) => force += f;
+        public void AddForce(Vector3 f, ForceMode mode) => velocity += f / mass;   // Impulse: at once
     }
+
+    public enum ForceMode { Impulse }
 
     public class Collider : Component { }
 

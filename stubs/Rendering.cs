@@ -71,7 +71,13 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture { public Texture2D(int width, int height) { } }
     public class RenderTexture : Texture { }
-    public class Sprite : Object { }
+    public class Sprite : Object
+    {
+        Sprite() { }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
+    }
+
+    public struct Rect { public Rect(float x, float y, float width, float height) { } }
 
     public static class Graphics
     {

@@ -30,7 +30,8 @@ public class Lookat : MonoBehaviour
         if (strongestplanet)
         {
             Vector3 awayfromplanet = (transform.position - strongestplanet.transform.position).normalized;
-            GetComponent<Rigidbody>().AddForce(-awayfromplanet * strongestpull * GetComponent<Rigidbody>().mass);
+            // the pull over this frame's time, as an impulse: the same in a second whatever the frame rate
+            GetComponent<Rigidbody>().AddForce(-awayfromplanet * strongestpull * GetComponent<Rigidbody>().mass * Time.deltaTime, ForceMode.Impulse);
             transform.rotation = Quaternion.FromToRotation(transform.up, awayfromplanet) * transform.rotation;
         }
 

@@ -466,7 +466,7 @@ public class PlayerControl2d : MonoBehaviour
             TotalDefenceLightning += BoxShield.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().DefenceLightning;
         }
 
-        string meeem = "Total Defence:  / " + ArmourLimit;
+        string meeem = "Total Defence: " + (TotalDefencePoints + TotalDefencePoison + TotalDefenceIce + TotalDefenceFire + TotalDefenceLightning) + " / " + ArmourLimit;
         meeem += "\nPhysical: " + TotalDefencePoints;
         meeem += "\nPoison: " + TotalDefencePoison;
         meeem += "\nIce: " + TotalDefenceIce;
@@ -712,13 +712,13 @@ public class PlayerControl2d : MonoBehaviour
             else
                 {
                     GameObject.FindGameObjectWithTag("GlobalManager").GetComponent<GlobalManager>().ChangeMapScene();
-                    GetComponent<Transform>().Translate(transform.up * -100f);
+                    GetComponent<Transform>().Translate(transform.up * -100f, Space.World);
                 }
             }
             else
             {
                 MainSceneObject.GetComponent<MainSceneManager>().SetIsInSpaceship(false);
-                GetComponent<Transform>().Translate(transform.up * -1f * -100f);
+                GetComponent<Transform>().Translate(transform.up * -1f * -100f, Space.World);
             }
         }
 

@@ -310,23 +310,25 @@ public class AutomationModuleScript : MonoBehaviour
             }
             else//if other module
             {
-                if (type == 0 && ThisMachineResources.EnergyStorage.TryAddValue(v, false) <= 0)
+                //the universal storage module takes into the universal chest, so room is checked there
+                AllResourceStorage TakingStorage = ModuleType == -1 ? GlobalManager.GetComponent<GlobalManager>().UniversalStorageChest : ThisMachineResources;
+                if (type == 0 && TakingStorage.EnergyStorage.TryAddValue(v, false) <= 0)
                 {
                     flag = true;
                 }
-                if (type == 1 && ThisMachineResources.MetalStorage.TryAddValue(v, false) <= 0)
+                if (type == 1 && TakingStorage.MetalStorage.TryAddValue(v, false) <= 0)
                 {
                     flag = true;
                 }
-                if (type == 2 && ThisMachineResources.IceStorage.TryAddValue(v, false) <= 0)
+                if (type == 2 && TakingStorage.IceStorage.TryAddValue(v, false) <= 0)
                 {
                     flag = true;
                 }
-                if (type == 3 && ThisMachineResources.FoodStorage.TryAddValue(v, false) <= 0)
+                if (type == 3 && TakingStorage.FoodStorage.TryAddValue(v, false) <= 0)
                 {
                     flag = true;
                 }
-                if (type == 4 && ThisMachineResources.FuelStorage.TryAddValue(v, false) <= 0)
+                if (type == 4 && TakingStorage.FuelStorage.TryAddValue(v, false) <= 0)
                 {
                     flag = true;
                 }
@@ -515,7 +517,7 @@ public class AutomationModuleScript : MonoBehaviour
             MainSceneManager = GameObject.FindGameObjectWithTag("MainSceneManager");
         }
 
-        if (ModuleType == 7)
+        if (ModuleType == 7 && IsMaintained)//an unmaintained producer stops
         {
             bool canproduce = true;
             if (ThisMachineResources.EnergyStorage.TryRemoveValue(Time.deltaTime * ProductionEnergyNeedMultiplier, false) == false)

@@ -60,11 +60,14 @@ public class InventoryItemScript : MonoBehaviour
 
     [SerializeField]
     private bool DoStatRandom;
+    [SerializeField]
+    private bool IsStatsSet;//stats rolled or assigned before Start are kept
 
     public void SetAttributes(int type, int d)
     {
         ItemType = type;
         Damage = d;
+        IsStatsSet = true;
     }
 
     public void RandomiseItemType()
@@ -112,7 +115,7 @@ public class InventoryItemScript : MonoBehaviour
             {
                 bIsPhysical = true;
             }
-            else if (UnityEngine.Random.Range(0, 100) >= PhysicalChance)
+            else if (UnityEngine.Random.Range(0, 100) < PhysicalChance)
             {
                 bIsPhysical = true;
             }
@@ -123,7 +126,7 @@ public class InventoryItemScript : MonoBehaviour
             {
                 bIsPoison = true;
             }
-            else if (UnityEngine.Random.Range(0, 100) >= PoisonChance)
+            else if (UnityEngine.Random.Range(0, 100) < PoisonChance)
             {
                 bIsPoison = true;
             }
@@ -134,7 +137,7 @@ public class InventoryItemScript : MonoBehaviour
             {
                 bIsIce = true;
             }
-            else if (UnityEngine.Random.Range(0, 100) >= IceChance)
+            else if (UnityEngine.Random.Range(0, 100) < IceChance)
             {
                 bIsIce = true;
             }
@@ -145,7 +148,7 @@ public class InventoryItemScript : MonoBehaviour
             {
                 bIsFire = true;
             }
-            else if (UnityEngine.Random.Range(0, 100) >= FireChance)
+            else if (UnityEngine.Random.Range(0, 100) < FireChance)
             {
                 bIsFire = true;
             }
@@ -156,7 +159,7 @@ public class InventoryItemScript : MonoBehaviour
             {
                 bIsLightning = true;
             }
-            else if (UnityEngine.Random.Range(0, 100) >= LightningChance)
+            else if (UnityEngine.Random.Range(0, 100) < LightningChance)
             {
                 bIsLightning = true;
             }
@@ -246,6 +249,7 @@ public class InventoryItemScript : MonoBehaviour
 
         Oxygen = Random.Range(500, 2000);
         StartOxygen = Oxygen;
+        IsStatsSet = true;
     }
 
     public void RandomiseStatsWithinRange(float min, float max)
@@ -292,7 +296,10 @@ public class InventoryItemScript : MonoBehaviour
         StartDefenceLightning = DefenceLightning;
 
         player = GameObject.FindGameObjectWithTag("2dplayer");
-        ItemLevel = UnityEngine.Random.Range(player.GetComponent<PlayerControl2d>().PlayerLevel - 4, player.GetComponent<PlayerControl2d>().PlayerLevel + 4);
+        if (!IsStatsSet)
+        {
+            ItemLevel = UnityEngine.Random.Range(player.GetComponent<PlayerControl2d>().PlayerLevel - 4, player.GetComponent<PlayerControl2d>().PlayerLevel + 4);
+        }
         if (ItemLevel <= 0)
         {
             ItemLevel = 0;
@@ -327,7 +334,10 @@ public class InventoryItemScript : MonoBehaviour
                 break;
         }
 
-        RandomiseStatsNearPlayerLevel(false, 100, 50, 50, 50, 50);
+        if (!IsStatsSet)
+        {
+            RandomiseStatsNearPlayerLevel(false, 100, 50, 50, 50, 50);
+        }
     }
 
     bool IsMouseOver()
@@ -389,7 +399,10 @@ public class InventoryItemScript : MonoBehaviour
 
         ItemSpawned.GetComponent<PhysicalItemScript>().Item = this.gameObject;
         transform.position = new Vector3(100000, 0);
-        CurrentSlot.GetComponent<InventorySlotScript>().RemoveCurrentItem();
+        if (CurrentSlot.GetComponent<InventorySlotScript>().Item == this.gameObject)//its old slot may hold another item now
+        {
+            CurrentSlot.GetComponent<InventorySlotScript>().RemoveCurrentItem();
+        }
 
     }
 
@@ -401,7 +414,7 @@ public class InventoryItemScript : MonoBehaviour
         {
             if (CurrentSlot != null && CurrentSlot.GetComponent<InventorySlotScript>().CanAddItem())
             {
-                PickUpItem = true;
+                //AddItem places the held item and hands this one to the player
                 player.GetComponent<PlayerControl2d>().InventoryHoverItem.transform.position = this.gameObject.transform.position;
                 CurrentSlot.GetComponent<InventorySlotScript>().AddItem();
             }

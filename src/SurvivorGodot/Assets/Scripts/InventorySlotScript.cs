@@ -121,11 +121,18 @@ public class InventorySlotScript : MonoBehaviour
             //checks if item type is the same # as the inventory slot #
             if (InventorySlotType == player.GetComponent<PlayerControl2d>().InventoryHoverItem.GetComponent<InventoryItemScript>().ItemType || InventorySlotType == 0 || InventorySlotType == -3)
             {
+                GameObject PreviousItem = Item;
+                RemoveCurrentItem();
                 player.GetComponent<PlayerControl2d>().IsInventoryHoverItem = false;
                 player.GetComponent<PlayerControl2d>().InventoryHoverItem.transform.position = this.gameObject.transform.position;
                 Item = player.GetComponent<PlayerControl2d>().InventoryHoverItem;
                 Item.transform.parent = this.gameObject.transform;
                 player.GetComponent<PlayerControl2d>().RemoveInventoryHoverItem();
+                if (PreviousItem != null)//the item that was here is picked up in exchange
+                {
+                    player.GetComponent<PlayerControl2d>().IsInventoryHoverItem = true;
+                    player.GetComponent<PlayerControl2d>().InventoryHoverItem = PreviousItem;
+                }
                 return true;
             }
             return false;

@@ -328,7 +328,6 @@ public class Enemy2dScript : MonoBehaviour
                 GameObject ins = Instantiate(ExplosionObject, transform.position, Quaternion.identity, GameObject.FindGameObjectWithTag("2dScene").transform);
                 ins.transform.localScale = new Vector3(500, 500, 1);
                 ins.GetComponent<SpriteRenderer>().color = Color.yellow;
-                player.GetComponent<PlayerControl2d>().AddXPAndGold(XPWorth, GoldWorth);
                 Destroy(ParentGameobject);
                 
             }
@@ -410,7 +409,7 @@ public class Enemy2dScript : MonoBehaviour
             }
             else
             {
-                if (onetimelevelset == false)//if set by the palyer
+                if (onetimelevelset == false && EnemyType != 5)//if set by the palyer; a boss keeps the level 100 BossUpdate gives it
                 {
                     SetLevel();
                     onetimelevelset = true;

@@ -131,6 +131,7 @@ public class AutomationNodeScript : MonoBehaviour
                     }
                     else
                     {
+                        BreakNode();//a node already joined lets go of its old partner first
                         ConnectionNode = player.GetComponent<PlayerControl2d>().TempBuildNode;
                         player.GetComponent<PlayerControl2d>().TempBuildNode = null;
 

@@ -188,7 +188,7 @@ public class DialougeScript : MonoBehaviour
 
 
         //sets the current text to be equal to the scripstrings with the index int value -1
-        if (ScriptStrings != null)
+        if (ScriptStrings != null && ScriptStrings.Length > 0)
         {
             CurrentString = ScriptStrings[CurrStringInt - 1];
 

@@ -20,6 +20,10 @@ public class cursorscript : MonoBehaviour
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
         }
+        else
+        {
+            Cursor.visible = false;
+        }
 
 
         if (Input.GetKeyDown(KeyCode.Escape))
