@@ -98,13 +98,14 @@ public static partial class Scenes
 
     /// The star shown inside its system at the origin: StarSphere (tag "StarInSystemView", StarReference back
     /// to the root) and the star's canvas (starinsystemreferences) filled by AssignStarWorldspaceCanvas_SINGLE_.
+    /// Its star system scales it by 100, so its parts are made at a hundredth (a sphere of radius 8 when shown).
     static GameObject StarInSystemTemplate()
     {
         var star = Obj("StarInSystemTemplate");
         var sphere = Mesh("StarSphere", star, tag: "StarInSystemView");
-        Add<SphereCollider>(sphere, "radius", 8f);
+        Add<SphereCollider>(sphere, "radius", 0.08f);
         Add<StarReference>(sphere, "TheStarController", star);
-        var canvas = Off(Obj("StarCanvasStuff", star, V(0, 12, 0)));
+        var canvas = Off(Obj("StarCanvasStuff", star, V(0, 0.12f, 0)));
         Add<starinsystemreferences>(star, Fields("StarCanvasStuff", canvas, Texts(canvas, "StarNameText", "StarTypeText", "StarIDText",
             "IsClaimedText", "EnergyText", "ColourText", "ClaimcostText", "UnclaimcostText", "TotalPopulationText")));
         Add<AssignStarWorldspaceCanvas_SINGLE_>(star, "StarSphere", sphere);

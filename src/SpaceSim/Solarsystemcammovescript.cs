@@ -103,7 +103,7 @@ public class Solarsystemcammovescript_SINGLE_ : MonoBehaviour
 
             ClampSolarSystemCamera();
 
-            Vector3 fwd = new Vector3(transform.position.x, transform.position.y, 1000);
+            Vector3 fwd = new Vector3(0, 0, 1000);
             RaycastHit hit;
 
             if (Physics.Raycast(new Ray(transform.position, fwd), out hit, 1000))

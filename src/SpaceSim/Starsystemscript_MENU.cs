@@ -80,35 +80,36 @@ public class Starsystemscript_MENU_ : MonoBehaviour
 
         string final = "";
 
-        for (int i = 0; i < Random.Range(0, 5) + 3; i++)
+        int namelength = Random.Range(0, 5) + 3;
+        for (int i = 0; i < namelength; i++)
         {
             //Add random vowel
             if (Random.Range(0, 10) > 3)
             {
                 //Choose random vowel
-                final += vowels[Random.Range(0, 4)];
+                final += vowels[Random.Range(0, vowels.Length)];
             }
             else if (Random.Range(0, 20) > 5)
             {
                 //Choose random consonant
-                final += consonants[Random.Range(0, 16)];
+                final += consonants[Random.Range(0, consonants.Length)];
             }
             else
             {
                 //Other characters
-                final += others[Random.Range(0, 4)];
+                final += others[Random.Range(0, others.Length)];
             }
         }
 
         if (Random.Range(0, 100) < 5)
         {
             final += " ";
-            final += romannumerals[Random.Range(0, 9)];
+            final += romannumerals[Random.Range(0, romannumerals.Length)];
         }
         if (Random.Range(0, 200) < 5)
         {
             final += " ";
-            final += additionalchars[Random.Range(0, 6)];
+            final += additionalchars[Random.Range(0, additionalchars.Length)];
         }
 
         return final;

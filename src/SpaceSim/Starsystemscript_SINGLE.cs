@@ -188,35 +188,36 @@ public class Starsystemscript_SINGLE_ : MonoBehaviour
 
         string final = "";
 
-        for (int i = 0; i < Random.Range(0, 5) + 3; i++)
+        int namelength = Random.Range(0, 5) + 3;
+        for (int i = 0; i < namelength; i++)
         {
             //Add random vowel
             if (Random.Range(0, 10) > 3)
             {
                 //Choose random vowel
-                final += vowels[Random.Range(0, 4)];
+                final += vowels[Random.Range(0, vowels.Length)];
             }
             else if (Random.Range(0, 20) > 5)
             {
                 //Choose random consonant
-                final += consonants[Random.Range(0, 16)];
+                final += consonants[Random.Range(0, consonants.Length)];
             }
             else
             {
                 //Other characters
-                final += others[Random.Range(0, 4)];
+                final += others[Random.Range(0, others.Length)];
             }
         }
 
         if(Random.Range(0, 100) < 5)
         {
             final += " ";
-            final += romannumerals[Random.Range(0, 9)];
+            final += romannumerals[Random.Range(0, romannumerals.Length)];
         }
         if (Random.Range(0, 200) < 5)
         {
             final += " ";
-            final += additionalchars[Random.Range(0, 6)];
+            final += additionalchars[Random.Range(0, additionalchars.Length)];
         }
 
         return final;
@@ -278,7 +279,7 @@ public class Starsystemscript_SINGLE_ : MonoBehaviour
 
         //CREATE STAR
         Star = Instantiate(StarInSystemTemplate, Vector3.zero, Quaternion.identity, GetComponent<Transform>()) as GameObject;
-        Star.GetComponent<Transform>().localScale.Set(100, 100, 100);
+        Star.GetComponent<Transform>().localScale = new Vector3(100, 100, 100);
 
         Star.GetComponent<AssignStarWorldspaceCanvas_SINGLE_>().StarSphere.GetComponent<Renderer>().material.color = c;
         Star.GetComponent<AssignStarWorldspaceCanvas_SINGLE_>().StarSphere.GetComponent<Renderer>().material.shader = Shader.Find("Unlit/Color");

@@ -33,7 +33,6 @@ public class HowToPlayScript : MonoBehaviour
         {
             CurrentHelpView++;
         }
-        BottomSlidesNumberText.text = "(" + (CurrentHelpView + 1) + " OF " + textures.Length + ")";
         if (CurrentHelpView < 0)
         {
             CurrentHelpView = textures.Length-1;
@@ -42,6 +41,7 @@ public class HowToPlayScript : MonoBehaviour
         {
             CurrentHelpView = 0;
         }
+        BottomSlidesNumberText.text = "(" + (CurrentHelpView + 1) + " OF " + textures.Length + ")";
         HelpGameobject.GetComponent<RawImage>().texture = textures[CurrentHelpView];
     }
 }

@@ -17,7 +17,11 @@ public class inputfieldscript : MonoBehaviour
     }
     public void DoOnEndEdit()
     {
-        multisceneobject.GetComponent<multiscenescript>().SetGalaxyID(int.Parse(GetComponent<InputField>().text));
+        int galaxyid;
+        if (int.TryParse(GetComponent<InputField>().text, out galaxyid))//an empty or non-numeric entry keeps the galaxy id
+        {
+            multisceneobject.GetComponent<multiscenescript>().SetGalaxyID(galaxyid);
+        }
         Destroy(GameObject.FindGameObjectWithTag("GalaxySpawnVisuals"));
         Destroy(GameObject.FindGameObjectWithTag("StarParent"));
         Vector3 targetpos = new Vector3(

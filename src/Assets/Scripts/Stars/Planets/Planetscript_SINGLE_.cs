@@ -447,8 +447,8 @@ public class Planetscript_SINGLE_ : MonoBehaviour
 
             
             NetSurvivability = habitability - 7;
-            FoodProduction = Time.deltaTime * (population * PopulationChangeSpeedMultiplier) * (NetSurvivability + 2) * 0.5f;
-            FoodConsumption = Time.deltaTime * (population * PopulationChangeSpeedMultiplier);
+            FoodProduction = (population * PopulationChangeSpeedMultiplier) * (NetSurvivability + 2) * 0.5f;
+            FoodConsumption = (population * PopulationChangeSpeedMultiplier);
             if (NetSurvivability > 0)
             {
                 FoodProductionLimit = 200 * NetSurvivability;
