@@ -37,7 +37,7 @@ public class CombatTests
     [Fact]
     public void FistAndSwordHitAnEnemy_OncePerCooldown_SwordWearsDown()
     {
-        Game.Singleplayer("59");
+        Game.Singleplayer("100");
         Game.Land();
         var plant = Host.All<Enemy2dScript>().Where(e => e.name.StartsWith("PlantEnemy1"))
             .OrderBy(e => (e.transform.position - Game.Player.transform.position).magnitude).First();
@@ -71,7 +71,7 @@ public class CombatTests
     [Fact]
     public void Job24_MageComesShootsTheLandedPlayer_GunKillsItForXPAndGold()
     {
-        Game.Singleplayer("77");
+        Game.Singleplayer("113");
         Game.Land();
         var player = Game.Player.GetComponent<PlayerControl2d>();
         Enemy2dScript mage = null;
@@ -105,12 +105,12 @@ public class CombatTests
     [Fact]
     public void Spawners_StopAtTheirCap_CountingTheTagTheyName()
     {
-        Game.Singleplayer("3");   // slime, snake, bat, wheel and mage spawners; three count "EnemyTag"
+        Game.Singleplayer("87");   // slime, snake, bat, wheel and mage spawners; three count "EnemyTag"
         int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
-        Assert.True(WaitFor(() => Count("EnemyTag") == 6, 1500));   // each spawns while it counts at most 5
+        Assert.True(WaitFor(() => Count("EnemyTag") == 5, 1500));   // each spawns while it counts fewer than 5
         int bats = Count("Enemy2dBat");
         Host.Frames(400);
-        Assert.Equal(6, Count("EnemyTag"));
+        Assert.Equal(5, Count("EnemyTag"));
         Assert.True(Count("Enemy2dBat") > bats);
         Assert.All(Host.All<Enemy2dScript>(), e => Assert.Equal("2dPlanet", e.transform.parent.tag));
         Assert.Empty(Host.Errors);
@@ -119,7 +119,7 @@ public class CombatTests
     [Fact]
     public void BossExplosives_HurtThePlayerOnlyWithinTheirRadius()
     {
-        Game.Singleplayer("36");
+        Game.Singleplayer("1");
         Game.Land();
         Assert.Equal("Skeleton King", Game.Text("BossNameText"));
         var hp = Game.Player.GetComponent<PlayerControl2d>().Healthbar.GetComponent<HealthbarScript>();
@@ -137,6 +137,30 @@ public class CombatTests
             }
         }
         Assert.True(near && far);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheBossShotDownPaysItsXPAndGoldOnce()
+    {
+        Game.Singleplayer("1");
+        Game.Land();
+        Equip(6, "BoxGun");
+        Game.Key(KeyCode.Alpha2);
+        var boss = Host.All<Enemy2dScript>().Single(e => e.name == "BossSkeleton");
+        Assert.Equal(100, boss.EnemyLevel);
+        int gold = boss.GoldWorth;
+        float xp = boss.XPWorth;
+        for (int i = 0; i < 1500 && boss; i++)
+        {
+            Game.MouseAt(boss.transform.position);
+            Click();
+            Host.Frame();
+        }
+        Assert.False(boss);
+        Host.Frame();
+        Assert.Equal("Gold: " + gold, Game.Text("GoldText"));
+        Assert.Equal(xp, Game.One<PlayerControl2d>().PlayerXP);
         Assert.Empty(Host.Errors);
     }
 
@@ -185,12 +209,7 @@ public class CombatTests
     /// offers an item of the type, buys it and places it in the box.
     static InventoryItemScript Equip(int type, string box)
     {
-        Game.Key(KeyCode.Escape, 2);
-        Host.Click("DebugToggle");
-        Host.Frames(2);
-        Host.SetSlider(Host.Find("ItemWorthSlider"), 0);
-        Host.Frames(3);
-        Game.Key(KeyCode.Escape);
+        Game.FreeShop();
         Game.Key(KeyCode.I, 2);
         InventoryItemScript item = null;
         for (int i = 0; i < 30 && item == null; i++)

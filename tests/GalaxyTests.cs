@@ -145,11 +145,16 @@ public class GalaxyTests
         ToGalaxy();
         var planet = Planets(Sky.CurrentStar)[1];   // the second planet, at x 30 (the first one's world is built at the start)
         Game.Key(KeyCode.M, 2);
-        Game.Axis("Horizontal", -1, 20);   // from x 20 to the star at the origin
+        Game.Axis("Horizontal", -1, 15);   // from x 20 to 5: the star at the origin, scaled by 100, has a radius of 8
         var star = Host.All<starinsystemreferences>().Single(r => r.StarCanvasStuff.activeSelf);
         Assert.Equal(Sky.CurrentStar.name, star.StarNameText.GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Star ID: 0", star.StarIDText.GetComponent<UnityEngine.UI.Text>().text);
-        Game.Axis("Horizontal", 1, 27);
+        Game.Axis("Horizontal", 1, 25);
+        Host.Hold(KeyCode.Q, true);   // back from z -100 to -200: the camera looks straight ahead at the planet
+        Host.Frames(100);
+        Host.Hold(KeyCode.Q, false);
+        Host.Frame();
+        Assert.Equal(new Vector3(30, 0, -200), Host.Find("SolarSystemCamera").transform.position);
         Assert.Equal(planet.planetname, Game.Text("planetnametext"));
         Assert.Equal($"Habitability: {planet.habitability} / 10", Game.Text("habitabilitytext"));
         Assert.Equal("Planet ID: " + planet.ThisPlanetID, Game.Text("thisplanetidtext"));

@@ -47,6 +47,17 @@ static class Game
         Host.SetAxis("Vertical", 0);
     }
 
+    /// Debug mode in the pause menu with its item worth slider at 0: the shop gives its items away.
+    public static void FreeShop()
+    {
+        Key(KeyCode.Escape, 2);
+        Host.Click("DebugToggle");
+        Host.Frames(2);
+        Host.SetSlider(Host.Find("ItemWorthSlider"), 0);
+        Host.Frames(3);
+        Key(KeyCode.Escape);
+    }
+
     public static GameObject Player => GameObject.FindGameObjectWithTag("2dplayer");
     public static T One<T>() where T : Component => Host.All<T>().First();
     public static string Text(string name) => Host.Find(name).GetComponent<Text>().text;

@@ -1,4 +1,4 @@
-// Job 26, the inventory, played on the example's "SingleplayerScene" (galaxy seed 258): I opens it, hover shows
+// Job 26, the inventory, played on the example's "SingleplayerScene" (galaxy seed 798): I opens it, hover shows
 // an item's stats, clicks move items between slots, the loot crate, dropped crates, the shop and the sell slot.
 using System;
 using System.Linq;
@@ -11,12 +11,12 @@ public class InventoryTests
     [Fact]
     public void IOpensTheInventoryWhereHoverShowsAnItemsStatsAndRefreshRerollsTheShop()
     {
-        Game.Singleplayer("258");
+        Game.Singleplayer("798");
         Game.Key(KeyCode.I);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(new Vector3(1337, 540), Host.Find("InventoryStuff").transform.position);
 
-        var helmet = Item(Slot("ShopSlot1"));
+        var helmet = Item(Slot("ShopSlot2"));
         Host.PointerEnter(helmet.gameObject);
         Host.Frame();
         Assert.True(Host.Find("InventoryStatDisplay").activeSelf);
@@ -87,11 +87,11 @@ public class InventoryTests
     {
         var loot = LootItem();
         Game.Key(KeyCode.I);
-        var shield = Item(Slot("ShopSlot3"));
+        var shield = Item(Slot("ShopSlot4"));
         Assert.Equal(1, shield.ItemType);
         Host.Click(shield.gameObject);
         Assert.Contains("Not Enough gold to buy shop item, need " + shield.GoldValue + " More", Host.Log);
-        Assert.Same(shield.gameObject, Slot("ShopSlot3").Item);
+        Assert.Same(shield.gameObject, Slot("ShopSlot4").Item);
 
         int value = loot.GoldValue;
         Host.Click(loot.gameObject);
@@ -104,7 +104,7 @@ public class InventoryTests
         Host.Click("BoxShield");
         Host.Frames(3);
         Assert.Equal("Gold: " + (value - shield.GoldValue), Game.Text("GoldText"));
-        Assert.True(Slot("ShopSlot3").Item != null && Slot("ShopSlot3").Item != shield.gameObject);
+        Assert.True(Slot("ShopSlot4").Item != null && Slot("ShopSlot4").Item != shield.gameObject);
         Assert.True(shield.Defence > 0);
         Assert.Equal(shield.Defence, Game.One<PlayerControl2d>().TotalDefencePoints);
         Assert.Contains("Physical: " + shield.Defence, Game.Text("TotalDefenceText"));
@@ -114,19 +114,46 @@ public class InventoryTests
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void AHeldItemPutOnAnOccupiedSlotSwapsWithItsItem_ADroppedSwapLeavesTheSlotAlone()
+    {
+        Game.Singleplayer("798");
+        var pc = Game.One<PlayerControl2d>();
+        Game.FreeShop();
+        Game.Key(KeyCode.I);
+        var (first, second) = (Slot("ShopSlot1").Item, Slot("ShopSlot2").Item);
+        Host.Click(first);
+        Host.Click("InventorySlot1");
+        Host.Click(second);
+        Host.Click("InventorySlot1");   // on the slot
+        Assert.Equal((second, first), (Slot("InventorySlot1").Item, pc.InventoryHoverItem));
+        Assert.Equal("unuseditems", first.transform.parent.name);
+        Host.Frame();
+        Host.Click(second);   // on the item in it
+        Assert.Equal((first, second), (Slot("InventorySlot1").Item, pc.InventoryHoverItem));
+        Host.PressMouse(1);
+        Host.Frames(2);
+        Assert.Same(second, Host.All<PhysicalItemScript>().Single(c => c.PhysicalItemType == 0).Item);
+        Assert.Same(first, Slot("InventorySlot1").Item);
+        Assert.Empty(Host.Errors);
+    }
+
     static InventorySlotScript Slot(string name) => Host.Find(name).GetComponent<InventorySlotScript>();
     static InventoryItemScript Item(InventorySlotScript slot) => slot.Item.GetComponent<InventoryItemScript>();
 
     /// Lands and walks right into the loot crate: its item (a sword with this seed) lands in a misc slot.
     static InventoryItemScript LootItem()
     {
-        Game.Singleplayer("258");
+        Game.Singleplayer("798");
         Game.Land();
         var crate = Host.Find("LootCrate");
         Assert.StartsWith("Item Type: Sword", crate.GetComponent<PhysicalItemScript>().ItemTypeText.GetComponent<UnityEngine.UI.Text>().text);
+        string shown = crate.GetComponent<PhysicalItemScript>().DamageText.GetComponent<UnityEngine.UI.Text>().text;
+        Assert.NotEqual("Damage: 0", shown);
         Assert.True(Game.Walk(1, () => crate == null));
         var item = Item(Host.All<InventorySlotScript>().Single(s => s.InventorySlotType == 0 && s.Item != null));
         Assert.Equal(7, item.ItemType);
+        Assert.Equal(shown, "Damage: " + item.Damage);   // the item keeps the stats its crate rolled and showed
         return item;
     }
 

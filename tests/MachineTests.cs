@@ -12,7 +12,7 @@ public class MachineTests
     [Fact]
     public void BuildModePlacesTheChosenMachineWhereTheMouseClicks()
     {
-        Game.Singleplayer("22");   // first planet on square 2: energy and metal mines, no ice mine
+        Game.Singleplayer("84");   // first planet on square 2: energy and metal mines, no ice mine
         Game.Land();
         Game.Key(KeyCode.Z);
         Assert.True(Host.Find("BuildMenu").activeSelf);
@@ -47,7 +47,7 @@ public class MachineTests
     [Fact]
     public void MachinesSendTheirResourcesToTheMachineTheirOutNodeJoins()
     {
-        Game.Singleplayer("22");
+        Game.Singleplayer("84");
         Game.Land();
         var mine = Build("MetalMine", 585, 664);
         var box = Build("StorageBox", 1335, 664);
@@ -67,7 +67,7 @@ public class MachineTests
     [Fact]
     public void DronesHaulMetalAndRepairMachinesAndTurretsShootTheNearestEnemy()
     {
-        Game.Singleplayer("84");   // square 5 (metal mines) with skeleton mages, which come to the player
+        Game.Singleplayer("30");   // square 5 (metal mines) with skeleton mages, which come to the player
         Game.Land();
         var factory = Build("DroneFactory", 585, 934);
         Connect(Build("MetalMine", 210, 934), "OutBox", factory, "InBox");
@@ -79,7 +79,7 @@ public class MachineTests
         var display = Host.Find("PlanetValuesDisplay");
         Wait(25);
         Assert.StartsWith("Drones: 2 | Total: 2", Text(display, "DronesValueTextObject"));
-        Assert.Equal("10 / -1", Text(display, "MetalValueTextObject"));   // hauled from the pickup point
+        Assert.Equal("5 / -1", Text(display, "MetalValueTextObject"));   // hauled from the pickup point
         Wait(50);   // past half their maintenance: the drones spend metal on each machine as it asks
         Assert.All(Host.All<AutomationModuleScript>(), m => Assert.InRange(m.MaintainenceHealthbar.GetComponent<HealthbarScript>().Health, 50f, 100f));
         Assert.Contains("SkeletonMage1(Clone) Hit By Bullet", Host.Log);
@@ -95,9 +95,44 @@ public class MachineTests
     }
 
     [Fact]
+    public void DronesKeepHaulingWhileOnlyAMachineOnAnotherPlanetWantsRepair()
+    {
+        Game.Singleplayer("24");   // square 2; its star's second planet is square 5, for metal mines
+        Game.Land();
+        var away = Build("StorageBox", 1710, 934);
+        Host.MousePosition = new Vector3(960, 1000);
+        Wait(20);
+        Game.Key(KeyCode.E, 2);   // back into the ship parked beside the player
+        Game.FlyOut();
+        Host.Frames(120);
+        Game.Key(KeyCode.M, 2);
+        Game.Axis("Horizontal", 1, 10);   // the solar-system camera from x 20 to the second planet at 30
+        Host.PressMouse(0);
+        Host.Frame();
+        Game.Land();
+        Assert.NotEqual(away.ThisPlanetID, Game.One<MainSceneManager>().CurrentPlanetID);
+        var factory = Build("DroneFactory", 585, 934);
+        Connect(Build("MetalMine", 210, 934), "OutBox", factory, "InBox");
+        var pickup = Build("PickupPoint", 585, 664);
+        Connect(Build("MetalMine", 210, 664), "OutBox", pickup, "InBox");
+        Host.MousePosition = new Vector3(960, 1000);
+        Wait(25);
+        Assert.True(away.DoMaintainenceFlag);
+        float most = 0;
+        for (int s = 0; s < 15; s++)
+        {
+            Assert.DoesNotContain(Host.All<AutomationModuleScript>(), m => m != away && m.DoMaintainenceFlag);
+            Wait(1);
+            most = System.Math.Max(most, Value(pickup, "MetalValueTextObject"));
+        }
+        Assert.True(most < 10, "the drones keep emptying the pickup point: " + most);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void BuildMenuNeverOpensOnSquares3And6And9()
     {
-        Game.Singleplayer("7");   // first planet on square 3
+        Game.Singleplayer("16");   // first planet on square 3
         Game.Key(KeyCode.Z);
         Assert.False(Host.Find("BuildMenu").activeSelf);
         Assert.Equal(1f, Time.timeScale);
@@ -111,7 +146,7 @@ public class MachineTests
     [Fact]
     public void NodesJoinOnlyAnOutToAnInOfAnotherMachineAndRouteByType()
     {
-        Game.Singleplayer("22");
+        Game.Singleplayer("84");
         Game.Land();
         var energy = Build("EnergyMine", 210, 934);
         var metal = Build("MetalMine", 210, 664);
@@ -151,9 +186,28 @@ public class MachineTests
     }
 
     [Fact]
+    public void AnInNodeJoinedToASecondOutNodeLetsGoOfTheFirst()
+    {
+        Game.Singleplayer("84");
+        Game.Land();
+        var (first, second, box) = (Build("MetalMine", 585, 664), Build("MetalMine", 585, 934), Build("StorageBox", 1335, 664));
+        Connect(first, "OutBox", box, "InBox");
+        Connect(second, "OutBox", box, "InBox");
+        Assert.Null(Node(first, "OutBox").GetComponent<AutomationNodeScript>().ConnectionNode);
+        Game.MouseAt(Node(first, "OutBox").transform.position);
+        Click(1);   // breaking the first mine's node leaves the second mine's link alone
+        Host.MousePosition = new Vector3(960, 1000);
+        float before = Value(box, "MetalValueTextObject");
+        Wait(2);
+        Assert.True(Node(box, "InBox").GetComponent<AutomationNodeScript>().HasConnection);
+        Assert.InRange(Value(box, "MetalValueTextObject") - before, 1.5f, 2.5f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void MaintenanceRunsOutAndStopsAMachineTheMouseRepairsAndARightClickDemolishes()
     {
-        Game.Singleplayer("22");
+        Game.Singleplayer("84");
         Game.Land();
         var mine = Build("EnergyMine", 1710, 664);
         Host.MousePosition = new Vector3(960, 1000);   // over no machine

@@ -10,7 +10,7 @@ public class OtherScriptsTests
     [Fact]
     public void NpcPatrolsAroundItsPostWalkingTheWayItsAnimationFaces()
     {
-        Game.Singleplayer();   // galaxy 1: the first planet is square 5, with the NPC building
+        Game.Singleplayer("8");   // galaxy 8: the first planet is square 5, with the NPC building
         var npc = Game.One<NPCScript>().transform;
         var anim = Host.Find("NPCAnimation").GetComponent<SpriteAnimator>();
         var post = npc.GetComponent<NPCScript>().PatrolPoint.transform;
@@ -28,13 +28,16 @@ public class OtherScriptsTests
     }
 
     [Fact]
-    public void NpcFarFromItsPostIsPutBackWhenItsResetTimerRunsOut()
+    public void NpcFarFromItsPostWalksBack_OneThePlanetCutsOffIsPutBackWhenItsResetTimerRunsOut()
     {
-        Game.Singleplayer();
+        Game.Singleplayer("8");
         var npc = Game.One<NPCScript>();
         var post = npc.PatrolPoint.transform;
-        npc.transform.position = post.position + post.right * 800;
         float Far() => (npc.transform.position - post.position).magnitude;
+        npc.transform.position = post.position + post.right * 800;   // beside it: its gravity turns it away from the post's up
+        Host.Frames(420);
+        Assert.True(Far() < 150, "walked back toward its post: " + Far());
+        npc.transform.position = -post.position;   // across the planet, which it cannot walk through
         Host.Frames(590);
         Assert.True(Far() > 500, "still away before 10 s: " + Far());
         Host.Frames(15);
@@ -87,7 +90,7 @@ public class OtherScriptsTests
     [Fact]
     public void ExplosionIsRemovedWhenItsDespawnTimeIsUp()
     {
-        Game.Singleplayer("2");   // a mage planet: a far mage teleports beside the player out of his ship, with an explosion
+        Game.Singleplayer("11");   // a mage planet: a far mage teleports beside the player out of his ship, with an explosion
         Game.Axis("Vertical", -1, 30);
         GameObject boom = null;
         for (int i = 0; i < 400 && boom == null; i++)
@@ -146,7 +149,7 @@ public class OtherScriptsTests
         Host.Frames(60);
         Assert.Equal(p.magnitude, cloud.transform.position.magnitude, 1);
         Assert.Equal(Math.Abs(cloud.cloudspeed), (cloud.transform.position - p).magnitude, 0.5);
-        Game.Singleplayer("8");   // the first planet is square 8
+        Game.Singleplayer("5");   // the first planet is square 8
         Assert.All(Host.All<SimpleReference>(), c => Assert.False(c.TheReferenceGameobject.activeSelf));
     }
 

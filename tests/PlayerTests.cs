@@ -1,4 +1,4 @@
-// Jobs 18-22: the 2D player. Galaxy 48's first planet is square 7 (thin air: oxygen drains 2 a second; world ice
+// Jobs 18-22: the 2D player. Galaxy 689's first planet is square 7 (thin air: oxygen drains 2 a second; world ice
 // buildup): the player lands at its top inside the parked ship's region, the loot crate (legs) lies at x ~390.
 using System.Linq;
 using UnityEngine;
@@ -10,7 +10,7 @@ public class PlayerTests
     [Fact]
     public void Movement_WalksFacesRestsOnTheFloor_WindPushes_CameraAndBackdropsFollow()
     {
-        Game.Singleplayer("1234");   // a planet whose wind blows left
+        Game.Singleplayer("37");   // a planet whose wind blows left
         Game.Land();
         var p = Game.Player.transform;
         var cam = Host.Find("2dCamera").transform;
@@ -80,6 +80,32 @@ public class PlayerTests
     }
 
     [Fact]
+    public void Ship_ThePushesBelow1700AndPast4000GoAlongTheRadius_AlsoWhereGravityTurnsTheShip()
+    {
+        Landed();
+        var (msm, p) = (Game.One<MainSceneManager>(), Game.Player.transform);
+        Game.Key(KeyCode.E, 2);
+        Game.Axis("Horizontal", 1, 30);   // 100 a frame around the planet: the ship turns about 50 degrees
+        Vector3 Step(System.Func<bool> going, float vertical)   // the last frame's move, less the push's radial direction
+        {
+            var at = p.position;
+            Host.SetAxis("Vertical", vertical);
+            for (int i = 0; i < 200 && going(); i++)
+            {
+                at = p.position;
+                Host.Frame();
+            }
+            Host.SetAxis("Vertical", 0);
+            return (p.position - at).normalized + at.normalized * System.Math.Sign(vertical);
+        }
+        Assert.True(Step(() => msm.PlayerInsideShip, -1).magnitude < 0.01f, "below 1700 the ship lands with a push out from the planet");
+        Assert.True(Game.Walk(-1, () => Host.Find("PressEText").activeSelf));
+        Game.Key(KeyCode.E, 2);
+        Assert.True(Step(() => Game.One<GlobalManager>().isplanetscene, 1).magnitude < 0.01f, "past 4000 a push back toward it");
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void Ship_OutsideItsRegionNoBoardingAndOxygenDrains_BackInItRefills_EInFlightLeaves()
     {
         Landed();
@@ -118,9 +144,8 @@ public class PlayerTests
         Assert.InRange(Bar(Pc.IceBuildupBar).Health, 10, 30);   // 7 a second, less 4 of decay
         Assert.Equal(0f, Bar(Pc.PoisonBuildupBar).Health);
 
-        Game.Key(KeyCode.I);
-        Move(legs, "SellSlot");
-        Host.Frame();
+        Game.FreeShop();   // its tanks cost more than the legs would fetch
+        Game.Key(KeyCode.I, 2);
         var tank = Host.All<InventoryItemScript>().Where(i => i.ItemType == 8 && i.CurrentSlot.name.StartsWith("ShopSlot")).OrderBy(i => i.GoldValue).First();
         Move(tank, "BoxOxygen");
         Game.Key(KeyCode.I);
@@ -275,7 +300,7 @@ public class PlayerTests
 
     static void Landed()
     {
-        Game.Singleplayer("48");
+        Game.Singleplayer("689");
         Game.Land();
     }
 
