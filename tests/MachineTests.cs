@@ -69,10 +69,7 @@ public class MachineTests
     {
         Game.Singleplayer("30");   // square 5 (metal mines) with skeleton mages, which come to the player
         Game.Land();
-        var factory = Build("DroneFactory", 585, 934);
-        Connect(Build("MetalMine", 210, 934), "OutBox", factory, "InBox");
-        var pickup = Build("PickupPoint", 585, 664);
-        Connect(Build("MetalMine", 210, 664), "OutBox", pickup, "InBox");
+        DroneFactoryAndPickupPoint();
         var turret = Build("Turret", 1335, 664);
         Connect(Build("MetalMine", 1710, 664), "OutBox", turret, "InBox");
         Host.MousePosition = new Vector3(960, 1000);   // over no machine
@@ -111,10 +108,7 @@ public class MachineTests
         Host.Frame();
         Game.Land();
         Assert.NotEqual(away.ThisPlanetID, Game.One<MainSceneManager>().CurrentPlanetID);
-        var factory = Build("DroneFactory", 585, 934);
-        Connect(Build("MetalMine", 210, 934), "OutBox", factory, "InBox");
-        var pickup = Build("PickupPoint", 585, 664);
-        Connect(Build("MetalMine", 210, 664), "OutBox", pickup, "InBox");
+        var pickup = DroneFactoryAndPickupPoint();
         Host.MousePosition = new Vector3(960, 1000);
         Wait(25);
         Assert.True(away.DoMaintainenceFlag);
@@ -269,6 +263,16 @@ public class MachineTests
         Click(0);
         Game.Key(KeyCode.X);
         return Host.All<AutomationModuleScript>().Last();
+    }
+
+    /// A drone factory and a pickup point, each fed by a metal mine of its own: the pickup point.
+    static AutomationModuleScript DroneFactoryAndPickupPoint()
+    {
+        var factory = Build("DroneFactory", 585, 934);
+        Connect(Build("MetalMine", 210, 934), "OutBox", factory, "InBox");
+        var pickup = Build("PickupPoint", 585, 664);
+        Connect(Build("MetalMine", 210, 664), "OutBox", pickup, "InBox");
+        return pickup;
     }
 
     /// A left click on one machine's node, then one on the other's.
