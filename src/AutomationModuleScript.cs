@@ -556,10 +556,10 @@ public class AutomationModuleScript : MonoBehaviour
             {
                 if (producertype == 0)
                 {
-                    GameObject ball = Instantiate(ItemToSpawnTemplate, transform.position, Quaternion.identity);
-                    if (ball.GetComponent<DroneReferenceScript>())
+                    GameObject SpawnedItem = Instantiate(ItemToSpawnTemplate, transform.position, Quaternion.identity);
+                    if (SpawnedItem.GetComponent<DroneReferenceScript>())
                     {
-                        ball.GetComponent<DroneReferenceScript>().TheDroneObject.GetComponent<PlanetTransportDroneScript>().ThisPlanetID = this.ThisPlanetID;
+                        SpawnedItem.GetComponent<DroneReferenceScript>().TheDroneObject.GetComponent<PlanetTransportDroneScript>().ThisPlanetID = this.ThisPlanetID;
                     }
 
                     ProductionHealthbar.GetComponent<HealthbarScript>().Health = 0;

@@ -374,8 +374,7 @@ public class MainSceneManager : MonoBehaviour
 
             if (MinD1Object != null)
             {
-                Vector3 a = (ThisPosition - MinD1Object.transform.position);
-                return a.normalized;
+                return (ThisPosition - MinD1Object.transform.position).normalized;
             }
             else
             {
@@ -402,11 +401,11 @@ public class MainSceneManager : MonoBehaviour
         float hab = PlanetController.GetComponent<Planetscript_SINGLE_>().habitability;
         int habsquare = PlanetController.GetComponent<Planetscript_SINGLE_>().CurrentHabitabilitySquare;
         Color pcolour = PlanetController.GetComponent<Planetscript_SINGLE_>().PlanetAtmosphereColour;
-        Color streamcolor = PlanetController.GetComponent<Planetscript_SINGLE_>().ParentStar.GetComponent<MeshRenderer>().material.color;
-        float ScaBlack = 1f;
-        ScaBlack = 11f - PlanetController.GetComponent<Planetscript_SINGLE_>().PlanetNumberFromStar - 1.5f;
-        ScaBlack /= 2f;
-        CreateWorld(seed, atm, tem, hab, habsquare, pcolour, streamcolor, ScaBlack, id, planetname);
+        Color starcolour = PlanetController.GetComponent<Planetscript_SINGLE_>().ParentStar.GetComponent<MeshRenderer>().material.color;
+        float starsize = 1f;
+        starsize = 11f - PlanetController.GetComponent<Planetscript_SINGLE_>().PlanetNumberFromStar - 1.5f;
+        starsize /= 2f;
+        CreateWorld(seed, atm, tem, hab, habsquare, pcolour, starcolour, starsize, id, planetname);
 
     }
 
@@ -636,9 +635,9 @@ public class MainSceneManager : MonoBehaviour
 
 
         int numitems = 100;
-        int idxcloud = 0;
+        int idxitem = 0;
         int numcloud = 50;
-        int idxadditional = 0;
+        int idxcloud = 0;
 
         bool CanSpawn1 = false;
         bool CanSpawn2 = false;
@@ -710,7 +709,7 @@ public class MainSceneManager : MonoBehaviour
 
             
 
-            for (idxcloud = 0; idxcloud < numitems; idxcloud++)
+            for (idxitem = 0; idxitem < numitems; idxitem++)
             {
                 pos = new Vector3(UnityEngine.Random.Range(-10.0f, 10.0f), UnityEngine.Random.Range(-10.0f, 10.0f), 0);
                 pos = pos.normalized * 2000;
@@ -745,7 +744,7 @@ public class MainSceneManager : MonoBehaviour
                 }
             }
 
-            for (idxadditional = 0; idxadditional < numcloud; idxadditional++)
+            for (idxcloud = 0; idxcloud < numcloud; idxcloud++)
             {
 
                 pos = new Vector3(UnityEngine.Random.Range(-10.0f, 10.0f), UnityEngine.Random.Range(-10.0f, 10.0f), 0);

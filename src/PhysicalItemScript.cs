@@ -108,13 +108,13 @@ public class PhysicalItemScript : MonoBehaviour
         GameObject firstavailableslot = null;
         //Get all empty items
         Debug.Log("Size: " + AllInventorySlots.Length);
-        foreach (GameObject item in AllInventorySlots)
+        foreach (GameObject slot in AllInventorySlots)
         {
-            if (item.GetComponent<InventorySlotScript>().InventorySlotType == 0)
+            if (slot.GetComponent<InventorySlotScript>().InventorySlotType == 0)
             {
-                if (item.GetComponent<InventorySlotScript>().Item == null)
+                if (slot.GetComponent<InventorySlotScript>().Item == null)
                 {
-                    firstavailableslot = item;
+                    firstavailableslot = slot;
                     amt++;
                 }
             }

@@ -53,16 +53,16 @@ public class ResourceValue
 
     public float TryAddValue(float AddVal, bool IsDoAddValue)
     {
-        float Successful = 0;
+        float Leftover = 0;
         if (IsActiveResource) //if resource type capable of being stored then run
         {
             if (ValueCap > 0)
             {
-                Successful = (Value + AddVal) - ValueCap;
+                Leftover = (Value + AddVal) - ValueCap;
 
-                if (Successful <= 0)
+                if (Leftover <= 0)
                 {
-                    Successful = 0;
+                    Leftover = 0;
                 }
             }
 
@@ -79,7 +79,7 @@ public class ResourceValue
                 }
             }
 
-            return Successful;
+            return Leftover;
         }
 
         return AddVal; //Resource is Not able to be added to storage, return all AddVal.

@@ -101,9 +101,9 @@ public class Galaxymapcamscript_SINGLE_ : MonoBehaviour
         }
         if (playerobject.GetComponent<ToggleMapViews_SINGLE_>().ismapcam)
         {
-            var playerscorpionpos = GetComponent<Transform>().position - -cam.GetComponent<Transform>().forward * 5;
+            var cursorpos = GetComponent<Transform>().position - -cam.GetComponent<Transform>().forward * 5;
             r.SetPosition(0, new Vector3(GetComponent<Transform>().position.x, GetComponent<Transform>().position.y - 0.1f, GetComponent<Transform>().position.z));
-            r.SetPosition(1, playerscorpionpos);
+            r.SetPosition(1, cursorpos);
 
 			r.startWidth = 0.02f;
 			r.endWidth = 0.02f; 
@@ -154,7 +154,7 @@ public class Galaxymapcamscript_SINGLE_ : MonoBehaviour
 				}
                 else
                 {
-                    mapcamcursor.GetComponent<Transform>().position = playerscorpionpos;
+                    mapcamcursor.GetComponent<Transform>().position = cursorpos;
                     mapcamcursor.GetComponent<Renderer>().material.color = Color.red;
                     r.material.color = Color.red;
                 }
@@ -162,7 +162,7 @@ public class Galaxymapcamscript_SINGLE_ : MonoBehaviour
             }
             else
             {
-                mapcamcursor.GetComponent<Transform>().position = playerscorpionpos;
+                mapcamcursor.GetComponent<Transform>().position = cursorpos;
                 mapcamcursor.GetComponent<Renderer>().material.color = Color.red;
                 r.material.color = Color.red;
             }

@@ -271,13 +271,13 @@ public class PlayerControl2d : MonoBehaviour
 
         if (Item.GetComponent<InventoryItemScript>().ItemType == 1 || Item.GetComponent<InventoryItemScript>().ItemType == 2 || Item.GetComponent<InventoryItemScript>().ItemType == 3 || Item.GetComponent<InventoryItemScript>().ItemType == 4 || Item.GetComponent<InventoryItemScript>().ItemType == 5)
         {
-            string meme = "Physical Defence: "+Item.GetComponent<InventoryItemScript>().Defence+" / "+Item.GetComponent<InventoryItemScript>().StartDefence;
-            meme += "\nPoison Defence: " + Item.GetComponent<InventoryItemScript>().DefencePoison + " / " + Item.GetComponent<InventoryItemScript>().StartDefencePoison;
-            meme += "\nIce Defence: " + Item.GetComponent<InventoryItemScript>().DefenceIce + " / " + Item.GetComponent<InventoryItemScript>().StartDefenceIce;
-            meme += "\nFire Defence: " + Item.GetComponent<InventoryItemScript>().DefenceFire + " / " + Item.GetComponent<InventoryItemScript>().StartDefenceFire;
-            meme += "\nLightning Defence: " + Item.GetComponent<InventoryItemScript>().DefenceLightning + " / " + Item.GetComponent<InventoryItemScript>().StartDefenceLightning;
+            string defencetext = "Physical Defence: "+Item.GetComponent<InventoryItemScript>().Defence+" / "+Item.GetComponent<InventoryItemScript>().StartDefence;
+            defencetext += "\nPoison Defence: " + Item.GetComponent<InventoryItemScript>().DefencePoison + " / " + Item.GetComponent<InventoryItemScript>().StartDefencePoison;
+            defencetext += "\nIce Defence: " + Item.GetComponent<InventoryItemScript>().DefenceIce + " / " + Item.GetComponent<InventoryItemScript>().StartDefenceIce;
+            defencetext += "\nFire Defence: " + Item.GetComponent<InventoryItemScript>().DefenceFire + " / " + Item.GetComponent<InventoryItemScript>().StartDefenceFire;
+            defencetext += "\nLightning Defence: " + Item.GetComponent<InventoryItemScript>().DefenceLightning + " / " + Item.GetComponent<InventoryItemScript>().StartDefenceLightning;
 
-            InventoryStatDisplay.GetComponent<InventoryStatReferences>().ItemDamageText.GetComponent<Text>().text = meme;
+            InventoryStatDisplay.GetComponent<InventoryStatReferences>().ItemDamageText.GetComponent<Text>().text = defencetext;
         }
         else if (Item.GetComponent<InventoryItemScript>().ItemType == 8)
         {
@@ -285,13 +285,13 @@ public class PlayerControl2d : MonoBehaviour
         }
         else
         {
-            string meme2 = "Physical Damage: " + Item.GetComponent<InventoryItemScript>().Damage;
-            meme2 += "\nPoison Damage: " + Item.GetComponent<InventoryItemScript>().DamagePoison;
-            meme2 += "\nIce Damage: " + Item.GetComponent<InventoryItemScript>().DamageIce;
-            meme2 += "\nFire Damage: " + Item.GetComponent<InventoryItemScript>().DamageFire;
-            meme2 += "\nLightning Damage: " + Item.GetComponent<InventoryItemScript>().DamageLightning;
+            string damagetext = "Physical Damage: " + Item.GetComponent<InventoryItemScript>().Damage;
+            damagetext += "\nPoison Damage: " + Item.GetComponent<InventoryItemScript>().DamagePoison;
+            damagetext += "\nIce Damage: " + Item.GetComponent<InventoryItemScript>().DamageIce;
+            damagetext += "\nFire Damage: " + Item.GetComponent<InventoryItemScript>().DamageFire;
+            damagetext += "\nLightning Damage: " + Item.GetComponent<InventoryItemScript>().DamageLightning;
 
-            InventoryStatDisplay.GetComponent<InventoryStatReferences>().ItemDamageText.GetComponent<Text>().text = meme2;
+            InventoryStatDisplay.GetComponent<InventoryStatReferences>().ItemDamageText.GetComponent<Text>().text = damagetext;
         }
         
         InventoryStatDisplay.GetComponent<InventoryStatReferences>().ItemDurabilityText.GetComponent<Text>().text = "Durability: " + Item.GetComponent<InventoryItemScript>().DurabilityHealthbar.GetComponent<HealthbarScript>().Health + " / " + Item.GetComponent<InventoryItemScript>().DurabilityHealthbar.GetComponent<HealthbarScript>().MaxHealth;
@@ -466,14 +466,14 @@ public class PlayerControl2d : MonoBehaviour
             TotalDefenceLightning += BoxShield.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().DefenceLightning;
         }
 
-        string meeem = "Total Defence: " + (TotalDefencePoints + TotalDefencePoison + TotalDefenceIce + TotalDefenceFire + TotalDefenceLightning) + " / " + ArmourLimit;
-        meeem += "\nPhysical: " + TotalDefencePoints;
-        meeem += "\nPoison: " + TotalDefencePoison;
-        meeem += "\nIce: " + TotalDefenceIce;
-        meeem += "\nFire: " + TotalDefenceFire;
-        meeem += "\nLightning: " + TotalDefenceLightning;
+        string defencesummary = "Total Defence: " + (TotalDefencePoints + TotalDefencePoison + TotalDefenceIce + TotalDefenceFire + TotalDefenceLightning) + " / " + ArmourLimit;
+        defencesummary += "\nPhysical: " + TotalDefencePoints;
+        defencesummary += "\nPoison: " + TotalDefencePoison;
+        defencesummary += "\nIce: " + TotalDefenceIce;
+        defencesummary += "\nFire: " + TotalDefenceFire;
+        defencesummary += "\nLightning: " + TotalDefenceLightning;
 
-        TotalDefenceText.GetComponent<Text>().text = meeem;
+        TotalDefenceText.GetComponent<Text>().text = defencesummary;
         
     }
     
@@ -702,10 +702,10 @@ public class PlayerControl2d : MonoBehaviour
         }
         else
         {
-            Vector3 currentmagnitude = transform.position;
-            if (currentmagnitude.magnitude > 1700f)
+            Vector3 currentposition = transform.position;
+            if (currentposition.magnitude > 1700f)
             {
-            if (currentmagnitude.magnitude < 4000f)
+            if (currentposition.magnitude < 4000f)
                 {
                     GetComponent<Transform>().Translate(new Vector3(movementX * speed*20, movementY * speed * 10, 0), Space.Self);
                 }
@@ -724,15 +724,15 @@ public class PlayerControl2d : MonoBehaviour
 
         if (BoxOxygen.GetComponent<InventorySlotScript>().Item != null)
         {
-            float real = 0f;
-            real = BoxOxygen.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().Oxygen / MainSceneObject.GetComponent<MainSceneManager>().OxygenDepletionRate;
+            float oxygenseconds = 0f;
+            oxygenseconds = BoxOxygen.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().Oxygen / MainSceneObject.GetComponent<MainSceneManager>().OxygenDepletionRate;
 
-            float tag = (int)(real / 60);
-            float tag1 = real % 60;
+            float min = (int)(oxygenseconds / 60);
+            float seconds = oxygenseconds % 60;
 
             if (!MainSceneObject.GetComponent<MainSceneManager>().PlayerInsideShip)
             {
-                oxygentext = "Oxygen Mins: " + tag + " Seconds: " + tag1 + "\n" + BoxOxygen.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().Oxygen + " / " + BoxOxygen.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().StartOxygen;
+                oxygentext = "Oxygen Mins: " + min + " Seconds: " + seconds + "\n" + BoxOxygen.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().Oxygen + " / " + BoxOxygen.GetComponent<InventorySlotScript>().Item.GetComponent<InventoryItemScript>().StartOxygen;
             }
 
             UIOxygenText.GetComponent<Text>().text = oxygentext;
@@ -898,8 +898,8 @@ public class PlayerControl2d : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 
-                    GameObject meem = Instantiate(MachineTemplates[CurrentlySelectedMachine],newveec,Quaternion.identity, GameObject.FindGameObjectWithTag("AutomationModulesParent").transform);
-                    meem.GetComponent<AutomationModuleScript>().ThisPlanetID = MainSceneObject.GetComponent<MainSceneManager>().CurrentPlanetID;
+                    GameObject newmachine = Instantiate(MachineTemplates[CurrentlySelectedMachine],newveec,Quaternion.identity, GameObject.FindGameObjectWithTag("AutomationModulesParent").transform);
+                    newmachine.GetComponent<AutomationModuleScript>().ThisPlanetID = MainSceneObject.GetComponent<MainSceneManager>().CurrentPlanetID;
                 
             }
         }
