@@ -278,7 +278,7 @@ public class Starsystemscript_SINGLE_ : MonoBehaviour
         starname = Randomnamegen();
 
         //CREATE STAR
-        Star = Instantiate(StarInSystemTemplate, Vector3.zero, Quaternion.identity, GetComponent<Transform>()) as GameObject;
+        Star = Instantiate(StarInSystemTemplate, Vector3.zero, Quaternion.identity, GetComponent<Transform>());
         Star.GetComponent<Transform>().localScale = new Vector3(100, 100, 100);
 
         Star.GetComponent<AssignStarWorldspaceCanvas_SINGLE_>().StarSphere.GetComponent<Renderer>().material.color = c;

@@ -44,7 +44,7 @@ public class WeaponScript2d : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 Vector3 BulletPos = new Vector3(transform.right.x + transform.position.x, transform.right.y + transform.position.y, 0);
-                GameObject NewBullet = Instantiate(BulletTemplate, BulletPos, Quaternion.identity) as GameObject;
+                GameObject NewBullet = Instantiate(BulletTemplate, BulletPos, Quaternion.identity);
                 NewBullet.GetComponent<Rigidbody2D>().velocity = transform.right * 300;
             }
         }

@@ -313,8 +313,7 @@ public class HealthbarScript : MonoBehaviour
                 float oxygenleft = (Health / MainSceneObject.GetComponent<MainSceneManager>().OxygenDepletionRate);
                 float min = (int)(oxygenleft / 60);
                 float seconds = (oxygenleft % 60);
-                string asdf = "Oxygen Mins: " + min + " Seconds: " + seconds;
-                HealthbarText.GetComponent<Text>().text = asdf;
+                HealthbarText.GetComponent<Text>().text = "Oxygen Mins: " + min + " Seconds: " + seconds;
                 Health -= (MainSceneObject.GetComponent<MainSceneManager>().OxygenDepletionRate * Time.deltaTime);
                 if (player.GetComponent<PlayerControl2d>().BoxOxygen.GetComponent<InventorySlotScript>().Item != null)
                 {

@@ -363,7 +363,7 @@ public class Enemy2dScript : MonoBehaviour
         {
             if (MainSceneManager.GetComponent<MainSceneManager>().IsHighWindInt != 0)
             {
-                if (transform.rotation.eulerAngles.z == (float)180)
+                if (transform.rotation.eulerAngles.z == 180)
                 {
                     GetComponent<Transform>().Translate(new Vector3(-50 * Time.deltaTime * MainSceneManager.GetComponent<MainSceneManager>().IsHighWindInt, 0), Space.Self);
                 }
