@@ -1,4 +1,4 @@
-// Jobs 23-25: weapons, enemies, geysers, explosions and teleporters on a planet of "SingleplayerScene".
+// Weapons, enemies, geysers, explosions and teleporters on a planet of "SingleplayerScene".
 using System;
 using System.Linq;
 using UnityEngine;
@@ -9,7 +9,7 @@ using Xunit;
 public class CombatTests
 {
     [Fact]
-    public void Job23_KeysChooseFistOrGun_ClickSwingsOrFiresTowardMouse()
+    public void KeysChooseFistOrGun_ClickSwingsOrFiresTowardMouse()
     {
         Game.Singleplayer("22");
         Game.Land();
@@ -69,7 +69,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void Job24_MageComesShootsTheLandedPlayer_GunKillsItForXPAndGold()
+    public void MageComesShootsTheLandedPlayer_GunKillsItForXPAndGold()
     {
         Game.Singleplayer("113");
         Game.Land();
@@ -165,7 +165,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void Job25_GeyserHurtsWhileVenting_TeleporterMovesThePlayer()
+    public void GeyserHurtsWhileVenting_TeleporterMovesThePlayer()
     {
         Game.Singleplayer("78");
         Game.Land();

@@ -1,4 +1,4 @@
-// Galaxy jobs 6-14: the singleplayer galaxy map, star travel, claims, the HUD and the solar-system view.
+// The singleplayer galaxy map, star travel, claims, the HUD and the solar-system view.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -80,7 +80,7 @@ static class Game
     {
         var cam = Camera.main;
         var local = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
-        float h = cam.orthographicSize, w = h * 1920 / 1080;
+        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
         Host.MousePosition = new Vector3((local.x / w + 1) * 960, (local.y / h + 1) * 540);
     }
 

@@ -1,4 +1,4 @@
-// Job 26, the inventory, played on the example's "SingleplayerScene" (galaxy seed 798): I opens it, hover shows
+// The inventory, played on the example's "SingleplayerScene" (galaxy seed 798): I opens it, hover shows
 // an item's stats, clicks move items between slots, the loot crate, dropped crates, the shop and the sell slot.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 27-29: build mode, machines, drones and turrets, on a planet of "SingleplayerScene" with the mouse and keys.
+// Build mode, machines, drones and turrets, on a planet of "SingleplayerScene" with the mouse and keys.
 // Machines go where the mouse points: screen points below are in the 1920x1080 screen of the camera that follows
 // the landed player (orthographic size 180: 3 pixels a world unit; the player stands at the screen's centre).
 using System.Linq;

@@ -1,4 +1,4 @@
-// Menu scene jobs (jobs 1-5): the menu galaxy, the seed field, the menu buttons, How to play, the carried settings.
+// The menu scene: the menu galaxy, the seed field, the menu buttons, How to play, the carried settings.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;

@@ -1,4 +1,4 @@
-// Job 30: the other scripts (NPC, dialogue, cursor, despawn timer, sort layer, sprite animator, 3D ship, camera clamp).
+// The other scripts (NPC, dialogue, cursor, despawn timer, sort layer, sprite animator, 3D ship, camera clamp).
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 15-17: the planet world, its surface, and the pause menu, views, music and debug tools.
+// The planet world, its surface, and the pause menu, views, music and debug tools.
 using System;
 using System.Collections.Generic;
 using System.Linq;

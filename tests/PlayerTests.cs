@@ -1,4 +1,4 @@
-// Jobs 18-22: the 2D player. Galaxy 689's first planet is square 7 (thin air: oxygen drains 2 a second; world ice
+// The 2D player. Galaxy 689's first planet is square 7 (thin air: oxygen drains 2 a second; world ice
 // buildup): the player lands at its top inside the parked ship's region, the loot crate (legs) lies at x ~390.
 using System.Linq;
 using UnityEngine;
@@ -136,7 +136,7 @@ public class PlayerTests
     {
         Landed();
         var oxygen = Bar(Pc.OxygenBar);
-        var legs = Pickup();   // out of the ship's region
+        Pickup();   // out of the ship's region
         Host.Frames(60);
         Assert.InRange(oxygen.Health, 90, 98);
         Assert.StartsWith("Oxygen Mins: 0 Seconds: 4", Game.Text("OxygenBarText"));
